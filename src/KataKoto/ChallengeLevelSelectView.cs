@@ -42,9 +42,9 @@ namespace TelvaBex.KataKoto
             }
 
             int index = movePageView.CurrentIndex;
-            // Adding Count before the modulo keeps the result non-negative when sign is -1 at
-            // index 0.
-            int nextIndex = (index + sign + viewList.Count) % viewList.Count; // 負の剰余の結果が負になるので、返還時に補正する
+            // MovePageView.Move(-sign) below brings in the page at index - sign; adding Count
+            // before the modulo keeps the result non-negative when sign is 1 at index 0.
+            int nextIndex = (index - sign + viewList.Count) % viewList.Count; // 負の剰余の結果が負になるので、返還時に補正する
             var nextPage = viewList[nextIndex];
 
             // Wraps over unlocked levels only (1..selectableLevel), so locked levels are never

@@ -164,7 +164,7 @@ namespace TelvaBex.KataKoto
             // The total is read before and after the update. The events are sent only when
             // UpdateLoginData raised it.
             int lastTotalLoginCount     = saveData.totalLocalLoginCount;
-            LoginChecker.UpdateLoginData(saveData, DateTime.Now);
+            LocalLoginCheck.UpdateLoginData(saveData, DateTime.Now);
             int currentTotalLoginCount  = saveData.totalLocalLoginCount;
             if(currentTotalLoginCount > lastTotalLoginCount) 
             {

@@ -197,13 +197,13 @@ namespace TelvaBex.KataKoto
                     var mode = gameModel.Mode;
                     switch(mode)
                     {
-                    case GameMode.Story:
+                    case GameMode.Challenge:
                         {
                             var level = gameModel.StageLevel.Value;
                             stageText.text = string.Format("LEVEL {0}  STAGE {1}", level, value);
                         }
                         break;
-                    // Any mode other than Story is labelled as Survival.
+                    // Any mode other than Challenge is labelled as Survival.
                     default:
                     case GameMode.Survival:
                         {

@@ -72,7 +72,7 @@ namespace TelvaBex.KataKoto
                             break;
                         // Pausing before writing the base values keeps a running tween from
                         // overwriting them on its next update.
-                        case GimmickModeModel.PlayMode.Default:
+                        case GimmickModeModel.PlayMode.Normal:
                             tweenIntensity.Pause();
                             tweenSpread.Pause();
                             mkGlow.GlowIntensityInner = baseIntensity;

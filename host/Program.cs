@@ -1,0 +1,29 @@
+using System;
+
+namespace TelvaBex.Host
+{
+	/// <summary>
+	/// The start: plays Unity's part. Boots the game, then reads one command a line from standard input.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			bool release = false;
+			string data = "data";
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] == "--release") release = true;
+				else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			}
+			HostGame.Start(!release, data);
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				if (line.Trim() == "quit") break;
+				HostGame.Run(line);
+			}
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace TelvaBex.KataKoto
+{
+    /// <summary>
+    /// ゲームモード
+    /// </summary>
+    public enum GameMode
+    {
+        Challenge,
+        Survival,
+    }
+}

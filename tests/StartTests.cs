@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.Linq;
+using TelvaBex.KataKoto;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace TelvaBex.Tests
+{
+	[Collection("Game")]
+	public class StartTests
+	{
+		[Fact]
+		public void DevelopmentBuildShowsTheStartMenuThenFadesIntoTheTitle()
+		{
+			Play.Start();
+			var menu = Play.Run("dump");
+			Assert.Contains("scenes: Boot", menu);
+			foreach (var label in new[] { "ゲーム開始", "ChallengeSelect", "SurvivalSelect", "Score" })
+				Assert.Contains("[gui button] " + label, menu);
+
+			Play.Run("gui ゲーム開始", "wait 1");
+			Assert.True(TransitionScreen.Instance.fadeAlpha > 0.9f);
+			var title = Play.Run("wait 3", "dump");
+			Assert.Contains("scenes: Boot, Common, Title", title);
+			Assert.Contains("[button] ChallengeButton", title);
+			Assert.Contains("Audio: play bgm001", title);
+			Assert.DoesNotContain("[gui button] ゲーム開始", title);
+			Assert.Equal(0f, TransitionScreen.Instance.fadeAlpha);
+
+			// a scene list's button opens that scene instead of the title
+			Play.Start();
+			Assert.Contains("scenes: Boot, Common, SurvivalSelect", Play.Run("gui SurvivalSelect", "wait 4", "dump"));
+		}
+
+		[Fact]
+		public void ReleaseBuildStartsAtTheTitleWithoutMenuOrLogs()
+		{
+			Play.Start(false);
+			Assert.DoesNotContain("[gui button]", Play.Run("frames 2", "dump"));
+			var title = Play.Run("wait 4", "dump");
+			Assert.Contains("scenes: Boot, Common, Title", title);
+			Assert.DoesNotContain("[gui", title);
+			Assert.DoesNotContain("[SceneSequencer]", title);
+		}
+
+		[Fact]
+		public void SaveDataIsWrittenEncryptedAndReadBackByTheNextStart()
+		{
+			Play.Start();
+			var first = Play.Run("gui ゲーム開始", "wait 4");
+			Assert.Contains("TotalLoginCount 001", first);
+			Assert.Contains("ContinuityLoginCount 001", first);
+			Assert.NotEmpty(PlayerPrefs.GetString("PASDE", string.Empty));
+
+			// progress and style as the result and style screens leave them, volumes from the title's sliders
+			GameData.Instance.CurrentLevel = 2;
+			GameData.Instance.CurrentStage = 3;
+			GameData.Instance.SetTextureData(StyleDataHolder.Instance.GetStyleData("DOT"));
+			var paused = Play.Run("slider BgmSlider 0.3", "slider SeSlider 0.6", "wait 1", "pause on");
+			Assert.Contains("FirstPlayTime", paused);
+			var files = string.Concat(Directory.GetFiles(Play.DataDir).Select(File.ReadAllText));
+			Assert.DoesNotContain("currentStyleName", files);
+			Assert.True(GameData.Instance.GetSaveLoadManager.GetSaveData.playTime > 0);
+
+			Play.Restart(false);
+			Play.Run("wait 4");
+			Assert.Equal(2, GameData.Instance.CurrentLevel);
+			Assert.Equal(3, GameData.Instance.CurrentStage);
+			Assert.Equal("DOT", GameData.Instance.SelectedTextureData.Value.styleName);
+			Assert.Equal(0.3f, BGMPlayer.Instance.MasterVolume, 3);
+			Assert.Equal(0.6f, SEPlayer.Instance.SEMasterVolume, 3);
+			Assert.Equal(0.3f, UnityEngine.Object.FindObjectsOfType<Slider>().Single(s => s.name == "BgmSlider").value, 3);
+		}
+
+		[Fact]
+		public void SavesAreReadEncryptedFirstThenPlainThenAsDefaults()
+		{
+			var data = new SaveData { currentLevel = 2, bgmVolume = 0.25f };
+			var text = data.ToEncryptString(out var password);
+			Assert.DoesNotContain("currentLevel", text);
+			new SaveData().ToEncryptString(out var other);
+			Assert.NotEqual(password, other);
+			var back = SaveData.FromEncryptString(text, password);
+			Assert.Equal(2, back.currentLevel);
+			Assert.Equal(0.25f, back.bgmVolume);
+
+			// no encrypted pair: the plain key is read; nothing at all: the defaults
+			Play.Start();
+			Play.Run("gui ゲーム開始", "wait 4");
+			PlayerPrefs.DeleteKey("PASDEP");
+			PlayerPrefs.SetString("PASD", new SaveData { currentStage = 2, seVolume = 0.5f }.ToString());
+			PlayerPrefs.Save();
+			Play.Restart();
+			Play.Run("gui ゲーム開始", "wait 4");
+			Assert.Equal(2, GameData.Instance.CurrentStage);
+			Assert.Equal(0.5f, SEPlayer.Instance.SEMasterVolume, 3);
+			Play.Start();
+			Play.Run("gui ゲーム開始", "wait 4");
+			Assert.Equal(1, GameData.Instance.CurrentStage);
+			Assert.Equal("DEFAULT", GameData.Instance.SelectedTextureData.Value.styleName);
+		}
+
+		[Fact]
+		public void LoginDaysTurnAtFiveAndAStreakBreaksAfterAMissedDay()
+		{
+			var data = new SaveData();
+			var noon = new DateTime(2024, 5, 1, 12, 0, 0);
+			(int, int) Login(DateTime at)
+			{
+				LocalLoginCheck.UpdateLoginData(data, at);
+				return (data.totalLocalLoginCount, data.continuityLocalLoginCount);
+			}
+			Assert.Equal((1, 1), Login(noon));
+			Assert.Equal((1, 1), Login(noon.AddHours(16)));
+			Assert.Equal((2, 2), Login(noon.AddHours(17)));
+			Assert.Equal((3, 1), Login(noon.AddDays(4)));
+			Assert.Equal((3, 1), Login(noon.AddDays(3)));
+		}
+	}
+}
