@@ -215,6 +215,9 @@ namespace TelvaBex.Host
 			structure.startRow = row;
 			structure.startColumn = column;
 			structure.panelData = faces.Select(PanelOf).ToArray();
+			// ステージ選択のサムネイル (カラーとグレー)
+			Engine.RegisterResource("Sprites/StageThumbnail/" + name + "_c", BlankSprite);
+			Engine.RegisterResource("Sprites/StageThumbnail/" + name, BlankSprite);
 			if (lines.Length == 0) return structure;
 			var data = structure.stageData = Build.Asset<StageData>(name + "Data");
 			data.contents = new StageData.StageContents();

@@ -39,12 +39,12 @@ namespace TelvaBex
 
 		/// <summary>
 		/// The playing BGM fades out over fade seconds before the new one starts. An unknown name
-		/// plays nothing, and the BGM already playing is not restarted.
+		/// plays nothing, and the BGM already playing is kept unless another change is under way.
 		/// </summary>
 		public void Play(string fileName, float volume, float fade, float pitch, bool loop)
 		{
 			var clip = clips.FirstOrDefault(c => c != null && c.name == fileName);
-			if (clip == null || (audioSource.clip == clip && audioSource.isPlaying))
+			if (clip == null || (changeCoroutine == null && audioSource.clip == clip && audioSource.isPlaying))
 			{
 				return;
 			}

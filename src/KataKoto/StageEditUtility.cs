@@ -11,7 +11,7 @@ namespace TelvaBex.KataKoto
         public static PanelData CreateRandomPanelData(PanelDataList dataList)
         {
             int value = Random.Range(0, 100);
-            int count = Mathf.Min(dataList.list?.Length ?? 0, dataList.randomRatios?.Length ?? 0);
+            int count = Mathf.Min(dataList.list.Length, dataList.randomRatios.Length);
             for (int i = 0; i < count; i++)
             {
                 value -= dataList.randomRatios[i];

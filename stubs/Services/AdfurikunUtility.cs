@@ -11,8 +11,6 @@ namespace TelvaBex
 		public enum AdResult
 		{
 			Finished,
-			Skipped,
-			Failed,
 		}
 
 		public delegate void AdCallback(AdResult result);

@@ -7,18 +7,13 @@ namespace TMPro
 {
 	public class TMP_Text : MaskableGraphic
 	{
+		const float FontSize = 36f;
 		[SerializeField] string m_text = "";
-		public float fontSize = 36f;
 
-		public string text
-		{
-			get { return m_text; }
-			set { m_text = value; }
-		}
+		public string text { get => m_text; set => m_text = value; }
 
 		public float alpha
 		{
-			get { return color.a; }
 			set
 			{
 				var c = color;
@@ -28,7 +23,7 @@ namespace TMPro
 		}
 
 		// About 0.6 of the font size per character, as for a typical proportional font.
-		public float preferredWidth => m_text.Length * fontSize * 0.6f;
+		public float preferredWidth => m_text.Length * FontSize * 0.6f;
 	}
 
 	public class TextMeshProUGUI : TMP_Text

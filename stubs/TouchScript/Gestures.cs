@@ -12,7 +12,6 @@ namespace TouchScript.Gestures
 			Idle,
 			Possible,
 			Ended,
-			Failed,
 		}
 
 		protected const float MoveLimit = 30f; // pixels: less is a tap, more a flick
@@ -21,13 +20,13 @@ namespace TouchScript.Gestures
 
 		public GestureState State { get; protected set; }
 
-		protected virtual void OnEnable()
+		void OnEnable()
 		{
 			TouchManager.Instance.PointersPressed += OnPressed;
 			TouchManager.Instance.PointersReleased += OnReleased;
 		}
 
-		protected virtual void OnDisable()
+		void OnDisable()
 		{
 			TouchManager.Instance.PointersPressed -= OnPressed;
 			TouchManager.Instance.PointersReleased -= OnReleased;
@@ -62,7 +61,7 @@ namespace TouchScript.Gestures
 		{
 			if (seconds > FlickTime || Vector2.Distance(Vector2.zero, move) <= MoveLimit)
 			{
-				State = GestureState.Failed;
+				State = GestureState.Idle;
 				return;
 			}
 			ScreenFlickVector = move;
@@ -84,7 +83,7 @@ namespace TouchScript.Gestures
 		{
 			if (Vector2.Distance(Vector2.zero, move) >= MoveLimit)
 			{
-				State = GestureState.Failed;
+				State = GestureState.Idle;
 				taps = 0;
 				return;
 			}

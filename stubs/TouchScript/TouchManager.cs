@@ -13,7 +13,7 @@ namespace TouchScript
 
 	public class PointerEventArgs : EventArgs
 	{
-		public PointerEventArgs(IList<Pointer> pointers)
+		internal PointerEventArgs(IList<Pointer> pointers)
 		{
 			Pointers = pointers;
 		}

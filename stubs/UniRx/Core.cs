@@ -90,10 +90,6 @@ namespace UniRx
 
 	public class IntReactiveProperty : ReactiveProperty<int>
 	{
-		public IntReactiveProperty()
-		{
-		}
-
 		public IntReactiveProperty(int initialValue) : base(initialValue)
 		{
 		}

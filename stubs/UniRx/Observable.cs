@@ -78,14 +78,7 @@ namespace UniRx
 			{
 				if (closed) return;
 				closed = true;
-				float left = (float)dueTime.TotalSeconds;
-				FrameDispatcher.Every(() =>
-				{
-					left -= Time.deltaTime;
-					if (left > 0) return true;
-					closed = false;
-					return false;
-				});
+				Timer(dueTime).Subscribe(_ => closed = false);
 				o.OnNext(x);
 			};
 		});

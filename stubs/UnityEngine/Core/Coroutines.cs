@@ -1,14 +1,12 @@
-// Stand-in for Unity's coroutine types (no engine here): Coroutine, YieldInstruction, CustomYieldInstruction,
-// WaitForSeconds (scaled time), WaitUntil, WaitWhile, AsyncOperation; the Engine resumes them after the Updates.
+// Stand-in for Unity's coroutine types (no engine here): Coroutine, WaitForSeconds (scaled time), WaitUntil,
+// WaitWhile, AsyncOperation; the Engine resumes them after the Updates.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour owner;
 		internal bool done;
@@ -23,13 +21,15 @@ namespace UnityEngine
 			stack.Push(routine);
 		}
 
-		internal bool Ready => at < Time.frameCount && (wait switch
+		bool Over => wait switch
 		{
 			WaitForSeconds _ => Time.t >= until - 1e-6,
 			Coroutine c => c.done,
 			AsyncOperation a => a.isDone,
 			_ => true,
-		});
+		};
+
+		internal bool Ready => at < Time.frameCount && Over;
 
 		// Runs until the routine yields something to wait for; nested enumerators run in place, as Unity does.
 		internal void Run()
@@ -60,50 +60,41 @@ namespace UnityEngine
 				wait = e.Current;
 				at = Time.frameCount;
 				if (wait is IEnumerator n) stack.Push(n);
-				else if (wait is WaitForSeconds w)
+				else
 				{
-					until = Time.t + w.seconds;
-					return;
+					if (wait is WaitForSeconds w) until = Time.t + w.seconds;
+					if (wait == null || wait is WaitForSeconds || !Over) return;
 				}
-				else if (wait == null || !(wait is Coroutine c ? c.done : wait is AsyncOperation a ? a.isDone : true)) return;
 			}
 		}
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
+	// Run in place as a nested routine: it yields null each frame until the predicate holds.
+	public class WaitUntil : IEnumerator
 	{
 		readonly Func<bool> predicate;
 		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => !predicate();
+		public object Current => null;
+		public bool MoveNext() => !predicate();
+		public void Reset() { }
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
+	public sealed class WaitWhile : WaitUntil
 	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => predicate();
+		public WaitWhile(Func<bool> predicate) : base(() => !predicate()) { }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal string scene;
 		internal bool unload, single;
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
+		public float progress => isDone ? 1 : 0;
 	}
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> running = new List<Coroutine>();
 		internal static readonly List<SceneData> loaded = new List<SceneData>();
 		internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		internal static readonly SceneData ddol = new SceneData { name = "DontDestroyOnLoad", loaded = true };
+		internal static readonly SceneData ddol = new SceneData { name = "DontDestroyOnLoad" };
 		static readonly List<AsyncOperation> ops = new List<AsyncOperation>();
 		internal static readonly List<Action> endOfFrame = new List<Action>();
 		static readonly Dictionary<(Type, string), MethodInfo> msgs = new Dictionary<(Type, string), MethodInfo>();
@@ -33,12 +33,11 @@ namespace UnityEngine
 		public static void PressKey(KeyCode k) => Input.pressedKey = k;
 		public static void PressGui(string label) => IMGUIState.Pressed = label;
 
-		public static void Boot(string firstScene, bool debugBuild, string dataPath, int width = 900, int height = 1600)
+		public static void Boot(string firstScene, bool debugBuild, string dataPath)
 		{
 			Debug.isDebugBuild = debugBuild;
 			Application.persistentDataPath = dataPath;
-			Screen.width = width;
-			Screen.height = height;
+			Screen.SetResolution(900, 1600, true);
 			Load(firstScene, true);
 		}
 
@@ -58,11 +57,11 @@ namespace UnityEngine
 			ops.Clear();
 			endOfFrame.Clear();
 			active = building = null;
-			Resources.table.Clear();
 			IMGUIState.Pressed = null;
 			IMGUIState.BeginFrame();
 			Input.pressedKey = KeyCode.None;
 			Time.Reset();
+			Resources.table.Clear();
 			PlayerPrefs.ResetCache();
 		}
 
@@ -94,15 +93,9 @@ namespace UnityEngine
 			while (ops.Count > 0)
 			{
 				var op = ops[0];
-				if (!op.unload && !op.allowSceneActivation)
-				{
-					op.progress = 0.9f;
-					break;
-				}
 				ops.RemoveAt(0);
 				if (op.unload) Unload(loaded.FirstOrDefault(s => s.name == op.scene));
 				else Load(op.scene, op.single);
-				op.progress = 1;
 				op.isDone = true;
 			}
 			while (doomed.Count > 0)
@@ -144,7 +137,7 @@ namespace UnityEngine
 		static void Load(string name, bool single)
 		{
 			if (single) foreach (var s in loaded.ToArray()) Unload(s);
-			var d = new SceneData { name = name, loaded = true, building = true };
+			var d = new SceneData { name = name, building = true };
 			loaded.Add(d);
 			if (active == null || single) active = d;
 			var prev = building;
@@ -163,7 +156,6 @@ namespace UnityEngine
 		{
 			if (d == null) return;
 			foreach (var g in Roots(d).ToArray()) DestroyNow(g);
-			d.loaded = false;
 			loaded.Remove(d);
 			if (active == d) active = loaded.FirstOrDefault();
 		}

@@ -23,10 +23,6 @@ namespace UnityEngine
 		internal bool Live => !gone && activeInHierarchy && Sd?.building != true;
 
 		public GameObject(string name) : this(null, name) { }
-		public GameObject(string name, params Type[] components) : this(null, name)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 
 		internal GameObject(Transform parent, string name)
 		{
@@ -44,7 +40,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+				if (GetComponent(r.type) == null) AddComponent(r.type);
 			var c = Add(type);
 			if (Live) Engine.Wake(c);
 			return c;

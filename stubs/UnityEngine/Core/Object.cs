@@ -78,15 +78,15 @@ namespace UnityEngine
 
 		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
 
-		// The fields Unity's serializer keeps: public or [SerializeField], not static/readonly/[NonSerialized], of a serializable type.
+		// The fields Unity's serializer keeps, base class first: public or [SerializeField], not static/readonly/[NonSerialized],
+		// of a serializable type.
 		internal static FieldInfo[] Fields(Type t)
 		{
 			if (fields.TryGetValue(t, out var r)) return r;
 			var l = new List<FieldInfo>();
 			for (var b = t; b != null && b != typeof(Object) && b != typeof(object) && b != typeof(ValueType); b = b.BaseType)
-				foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Ok(f.FieldType, true))
-						l.Add(f);
+				l.InsertRange(0, b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Ok(f.FieldType, true)));
 			return fields[t] = l.ToArray();
 		}
 

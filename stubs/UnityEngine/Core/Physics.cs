@@ -1,24 +1,19 @@
 // Stand-in for Unity's physics queries (no engine here): Physics.Raycast against the active BoxColliders, each a
-// box (center, size) in its transform's space; the nearest hit wins.
+// box of its size centred on its transform, in the transform's space; the nearest hit wins.
 using System;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public class Collider : Component { }
-
-	public class BoxCollider : Collider
+	public class BoxCollider : Component
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 	}
 
 	public struct RaycastHit
 	{
-		public Collider collider { get; internal set; }
+		internal BoxCollider collider;
 		public Transform transform => collider?.transform;
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -32,8 +27,8 @@ namespace UnityEngine
 			{
 				var t = b.transform;
 				// The ray in the box's space: the same parameter s gives the same point, so s stays a world distance.
-				var o = t.ToLocal(origin) - b.center;
-				var d = t.ToLocal(origin + dir) - b.center - o;
+				var o = t.ToLocal(origin);
+				var d = t.ToLocal(origin + dir) - o;
 				float near = 0, far = best;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
@@ -50,7 +45,7 @@ namespace UnityEngine
 				}
 				if (miss || near <= 0) continue;
 				best = near;
-				hitInfo = new RaycastHit { collider = b, point = origin + dir * near, distance = near };
+				hitInfo = new RaycastHit { collider = b };
 			}
 			return hitInfo.collider != null;
 		}

@@ -10,7 +10,7 @@ namespace UnityEngine.SceneManagement
 	internal sealed class SceneData
 	{
 		public string name;
-		public bool loaded, building;
+		public bool building;
 	}
 
 	public struct Scene
@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData d) { this.d = d; }
 
 		public string name => d?.name;
-		public bool isLoaded => d != null && d.loaded;
 	}
 
 	public static class SceneManager

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Mathf and UnityEngine.Random: float maths as Unity documents it (Round to even
-// on .5, clamped Lerp/InverseLerp); Random.Range(int, int) excludes its maximum, the float one includes it.
+// on .5, clamped Lerp/InverseLerp); Random.Range(int, int) excludes its maximum.
 using System;
 
 namespace UnityEngine
@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
-		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
@@ -30,6 +29,5 @@ namespace UnityEngine
 		static readonly System.Random rng = new System.Random();
 
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 	}
 }

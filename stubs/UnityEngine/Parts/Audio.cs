@@ -19,15 +19,14 @@ namespace UnityEngine
 	{
 		[SerializeField] AudioClip m_Clip;
 		[SerializeField] float m_Volume = 1f;
-		[SerializeField] float m_Pitch = 1f;
 		[SerializeField] bool m_Loop;
 		bool playing;
 		float startTime;
 
 		public AudioClip clip { get => m_Clip; set => m_Clip = value; }
 		public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-		public float pitch { get => m_Pitch; set => m_Pitch = value; }
-		public bool loop { get => m_Loop; set => m_Loop = value; }
+		public float pitch { set { } }
+		public bool loop { set => m_Loop = value; }
 		public bool isPlaying => playing && m_Clip != null && (m_Loop || Time.unscaledTime - startTime < m_Clip.length);
 
 		public void Play()

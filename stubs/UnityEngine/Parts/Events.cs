@@ -15,7 +15,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(TAction call) => (calls ??= new List<TAction>()).Add(call);
 		public void RemoveListener(TAction call) => calls?.Remove(call);
-		public void RemoveAllListeners() => calls?.Clear();
 		// A snapshot, so a listener may add or remove listeners while the event runs.
 		protected TAction[] Calls() => calls == null ? Array.Empty<TAction>() : calls.ToArray();
 	}

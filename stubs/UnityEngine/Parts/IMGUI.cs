@@ -1,6 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIUtility, GUISkin, GUIStyle, GUILayoutOption): nothing
-// is laid out or drawn; each frame records the labels and buttons drawn, and a button returns true once when the
-// host pressed its text (IMGUIState, filled and read by the Engine).
+// is laid out, styled, scaled or drawn; each frame records the labels and buttons drawn, and a button returns true
+// once when the host pressed its text (IMGUIState, filled and read by the Engine).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,16 +27,16 @@ namespace UnityEngine
 
 	public sealed class GUIStyle
 	{
-		public int fontSize { get; set; }
+		public int fontSize { set { } }
 	}
 
 	public sealed class GUISkin
 	{
-		public GUIStyle box { get; set; } = new GUIStyle();
-		public GUIStyle button { get; set; } = new GUIStyle();
-		public GUIStyle toggle { get; set; } = new GUIStyle();
-		public GUIStyle label { get; set; } = new GUIStyle();
-		public GUIStyle window { get; set; } = new GUIStyle();
+		public GUIStyle box { get; } = new GUIStyle();
+		public GUIStyle button { get; } = new GUIStyle();
+		public GUIStyle toggle { get; } = new GUIStyle();
+		public GUIStyle label { get; } = new GUIStyle();
+		public GUIStyle window { get; } = new GUIStyle();
 	}
 
 	public sealed class GUILayoutOption
@@ -48,8 +48,8 @@ namespace UnityEngine
 	{
 		public delegate void WindowFunction(int id);
 
-		public static GUISkin skin { get; set; } = new GUISkin();
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static GUISkin skin { get; } = new GUISkin();
+		public static Matrix4x4 matrix { set { } }
 
 		public static bool Button(Rect position, string text) => IMGUIState.Button(text);
 		public static void DragWindow() { }
@@ -57,15 +57,7 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
-		// GUI.matrix = translate(pivot) * scale * translate(-pivot) * GUI.matrix, which changes only its first two rows.
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
-		{
-			var m = GUI.matrix;
-			float sx = scale.x, sy = scale.y, tx = pivotPoint.x * (1 - sx), ty = pivotPoint.y * (1 - sy);
-			m.m00 = sx * m.m00 + tx * m.m30; m.m01 = sx * m.m01 + tx * m.m31; m.m02 = sx * m.m02 + tx * m.m32; m.m03 = sx * m.m03 + tx * m.m33;
-			m.m10 = sy * m.m10 + ty * m.m30; m.m11 = sy * m.m11 + ty * m.m31; m.m12 = sy * m.m12 + ty * m.m32; m.m13 = sy * m.m13 + ty * m.m33;
-			GUI.matrix = m;
-		}
+		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
 	}
 
 	public static class GUILayout

@@ -14,12 +14,11 @@ namespace UnityEngine.Playables
 	{
 		[SerializeField] PlayableAsset m_PlayableAsset;
 		[SerializeField] bool m_PlayOnAwake = true;
+		double time;
 
-		public PlayableAsset playableAsset { get => m_PlayableAsset; set => m_PlayableAsset = value; }
-		public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
+		public PlayableAsset playableAsset { set => m_PlayableAsset = value; }
+		public bool playOnAwake { set => m_PlayOnAwake = value; }
 		public PlayState state { get; private set; }
-		public double time { get; private set; }
-		public double duration => m_PlayableAsset != null ? m_PlayableAsset.duration : 0;
 
 		void OnEnable()
 		{
@@ -28,21 +27,14 @@ namespace UnityEngine.Playables
 
 		void Update()
 		{
-			if (state != PlayState.Playing) return;
-			time += Time.deltaTime;
-			if (time >= duration) Stop();
+			if (state == PlayState.Playing && (time += Time.deltaTime) >= (m_PlayableAsset != null ? m_PlayableAsset.duration : 0))
+				state = PlayState.Paused;
 		}
 
 		public void Play()
 		{
 			time = 0;
 			state = PlayState.Playing;
-		}
-
-		public void Stop()
-		{
-			time = 0;
-			state = PlayState.Paused;
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering parts (Renderer, MeshRenderer, SpriteRenderer, Material, MaterialPropertyBlock,
-// Shader, Texture, Texture2D, Sprite, Camera, Gizmos): nothing is drawn; each keeps the state set on it.
+// Shader, Texture, Texture2D, Sprite, Camera, Gizmos): nothing is drawn; each keeps the state that is read back.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,12 +11,6 @@ namespace UnityEngine
 		bool ownMaterial;
 		readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
 
-		public Material sharedMaterial
-		{
-			get => m_Material;
-			set { m_Material = value; ownMaterial = false; }
-		}
-
 		// The first read gives this renderer its own copy of the shared material.
 		public Material material
 		{
@@ -25,7 +19,6 @@ namespace UnityEngine
 				if (!ownMaterial) { m_Material = new Material(m_Material); ownMaterial = true; }
 				return m_Material;
 			}
-			set => sharedMaterial = value;
 		}
 
 		public void SetPropertyBlock(MaterialPropertyBlock properties) => block.CopyFrom(properties);
@@ -49,7 +42,6 @@ namespace UnityEngine
 
 		public void SetColor(int nameID, Color value) => values[nameID] = value;
 		public void SetTexture(int nameID, Texture value) => values[nameID] = value;
-		public Color GetColor(int nameID) => values.TryGetValue(nameID, out var v) ? (Color)v : default;
 		public Texture GetTexture(int nameID) => values.TryGetValue(nameID, out var v) ? (Texture)v : null;
 
 		internal void CopyFrom(MaterialPropertyBlock other)
@@ -91,17 +83,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture : Object
-	{
-		public virtual int width { get; protected set; }
-		public virtual int height { get; protected set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
 		static Texture2D white;
 
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 
 		public static Texture2D whiteTexture => white != null ? white : white = new Texture2D(4, 4) { name = "white" };
 	}
@@ -111,16 +99,14 @@ namespace UnityEngine
 		Sprite() { }
 
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 		public Bounds bounds { get; private set; }
 
-		// Bounds in world units: the rect in pixels over pixelsPerUnit, centred away from the pivot (0..1).
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+		// Bounds in world units: the rect in pixels over pixelsPerUnit.
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite
 		{
-			var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-			var center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
-			return new Sprite { texture = texture, rect = rect, bounds = new Bounds(center, size) };
-		}
+			texture = texture,
+			bounds = new Bounds { size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f) },
+		};
 	}
 
 	public class Camera : Behaviour

@@ -14,7 +14,7 @@ namespace UnityEngine.UI
 
 		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 		public Image image { get => m_Image; set => m_Image = value; }
-		public virtual bool IsInteractable() => m_Interactable;
+		public bool IsInteractable() => m_Interactable;
 	}
 
 	public class Button : Selectable
@@ -26,19 +26,16 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
-
 		[SerializeField] bool m_IsOn;
 		[SerializeField] ToggleGroup m_Group;
-		public ToggleEvent onValueChanged = new ToggleEvent();
+		public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
 		public ToggleGroup group
 		{
-			get => m_Group;
 			set { Leave(); m_Group = value; Join(); }
 		}
 
-		// In a group that allows no switch-off, the only toggle on stays on.
+		// In a group, the only toggle on stays on.
 		public bool isOn
 		{
 			get => m_IsOn;
@@ -46,7 +43,7 @@ namespace UnityEngine.UI
 			{
 				if (m_IsOn == value) return;
 				bool grouped = m_Group != null && m_Group.isActiveAndEnabled && IsActive();
-				if (!value && grouped && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this)) return;
+				if (!value && grouped && !m_Group.AnyOtherOn(this)) return;
 				m_IsOn = value;
 				if (m_IsOn && grouped) m_Group.TurnOthersOff(this);
 				onValueChanged.Invoke(m_IsOn);
@@ -71,10 +68,7 @@ namespace UnityEngine.UI
 
 	public class ToggleGroup : EventSystems.UIBehaviour
 	{
-		[SerializeField] bool m_AllowSwitchOff;
 		internal readonly List<Toggle> toggles = new List<Toggle>();
-
-		public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
 		internal bool AnyOtherOn(Toggle toggle) => toggles.Exists(t => t != toggle && t.isOn);
 
@@ -89,34 +83,10 @@ namespace UnityEngine.UI
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 
-		[SerializeField] float m_MinValue;
-		[SerializeField] float m_MaxValue = 1f;
 		[SerializeField] float m_Value;
 		public SliderEvent onValueChanged = new SliderEvent();
 
-		public float minValue { get => m_MinValue; set => m_MinValue = value; }
-		public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
-
-		public float value
-		{
-			get => m_Value;
-			set
-			{
-				value = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-				if (m_Value == value) return;
-				m_Value = value;
-				onValueChanged.Invoke(value);
-			}
-		}
-	}
-
-	public class Scrollbar : Selectable
-	{
-		[Serializable] public class ScrollEvent : UnityEvent<float> { }
-
-		[SerializeField] float m_Value;
-		public ScrollEvent onValueChanged = new ScrollEvent();
-
+		// Clamped to the range 0..1.
 		public float value
 		{
 			get => m_Value;
@@ -130,32 +100,21 @@ namespace UnityEngine.UI
 		}
 	}
 
+	// Nothing moves a scrollbar, a scroll view or an input field here: they keep their first value.
+	public class Scrollbar : Selectable
+	{
+		public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+		public float value { get; }
+	}
+
 	public class ScrollRect : EventSystems.UIBehaviour
 	{
-		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+		public UnityEvent<Vector2> onValueChanged = new UnityEvent<Vector2>();
 	}
 
 	public class InputField : Selectable
 	{
-		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
-		[Serializable] public class SubmitEvent : UnityEvent<string> { }
-
-		[SerializeField] string m_Text = "";
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
-		public SubmitEvent onEndEdit = new SubmitEvent();
-
-		public string text
-		{
-			get => m_Text;
-			set
-			{
-				value ??= "";
-				if (m_Text == value) return;
-				m_Text = value;
-				onValueChanged.Invoke(value);
-			}
-		}
+		public UnityEvent<string> onValueChanged = new UnityEvent<string>(), onEndEdit = new UnityEvent<string>();
+		public string text { get; } = "";
 	}
 }

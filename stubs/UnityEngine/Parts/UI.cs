@@ -1,12 +1,13 @@
 // Stand-in for Unity's UI graphics (UnityEngine.EventSystems.UIBehaviour; UnityEngine.UI Graphic, MaskableGraphic,
-// Image, RawImage, Text; UnityEngine.CanvasGroup): nothing is drawn; each keeps its colour, sprite, texture, text.
+// Image, RawImage, Text; UnityEngine.CanvasGroup): nothing is drawn; each keeps its colour, sprite, texture, fill,
+// alpha and text.
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() => isActiveAndEnabled;
+		public bool IsActive() => isActiveAndEnabled;
 	}
 }
 
@@ -17,7 +18,7 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] Color m_Color = Color.white;
 
-		public virtual Color color { get => m_Color; set => m_Color = value; }
+		public Color color { get => m_Color; set => m_Color = value; }
 		public RectTransform rectTransform => transform as RectTransform;
 	}
 
@@ -25,8 +26,8 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		[SerializeField] Sprite m_Sprite;
 		[SerializeField] float m_FillAmount = 1f;
+		[SerializeField] Sprite m_Sprite;
 
 		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
@@ -43,7 +44,7 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] string m_Text = "";
 
-		public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+		public string text { get => m_Text; set => m_Text = value ?? ""; }
 	}
 }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static bool isPlaying => true;
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { set { } } // frames are a fixed 1/60 s
 		public static string persistentDataPath { get; internal set; }
 
 		public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
@@ -22,8 +22,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; internal set; }
-		public static int height { get; internal set; }
+		public static int width { get; private set; }
+		public static int height { get; private set; }
 		public static float dpi => 96f;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
@@ -39,7 +39,7 @@ namespace UnityEngine
 	{
 		internal static KeyCode pressedKey;
 
-		public static bool multiTouchEnabled { get; set; } = true;
+		public static bool multiTouchEnabled { set { } }
 
 		public static bool GetKeyDown(KeyCode key) => key != KeyCode.None && key == pressedKey;
 	}

@@ -41,8 +41,6 @@ namespace UnityEngine
 			ObjectCreationHandling = ObjectCreationHandling.Replace,
 		};
 
-		public static string ToJson(object obj) => ToJson(obj, false);
-
 		public static string ToJson(object obj, bool prettyPrint)
 		{
 			if (obj == null) return "";
@@ -54,26 +52,11 @@ namespace UnityEngine
 
 		public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
 
-		// Unity's rules: instance fields that are public or [SerializeField], not [NonSerialized] or readonly, of
-		// primitive, enum, string, [Serializable] types, or one-dimensional arrays and List<T> of those; base class
-		// fields first; no properties. A null string, array, list or object is written empty, as Unity writes it.
+		// Unity's rules: the fields its serializer keeps (Object.Fields, as Instantiate copies them); no properties.
+		// A null string, array, list or object is written empty, as Unity writes it.
 		sealed class UnityFieldsResolver : DefaultContractResolver
 		{
-			static bool Serializable(System.Type t) =>
-				t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsDefined(typeof(System.SerializableAttribute), false) && !t.IsArray && !t.IsGenericType;
-
-			static bool FieldType(System.Type t) =>
-				Serializable(t) || t.IsArray && t.GetArrayRank() == 1 && Serializable(t.GetElementType())
-				|| t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
-
-			protected override List<MemberInfo> GetSerializableMembers(System.Type type)
-			{
-				var chain = new List<System.Type>();
-				for (var t = type; t != null && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
-				return chain.SelectMany(t => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(System.NonSerializedAttribute), false) && !f.IsInitOnly && FieldType(f.FieldType))
-					.Cast<MemberInfo>().ToList();
-			}
+			protected override List<MemberInfo> GetSerializableMembers(System.Type type) => Object.Fields(type).ToList<MemberInfo>();
 
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
 			{
@@ -100,7 +83,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		internal static Dictionary<string, Object> table = new Dictionary<string, Object>();
+		internal static readonly Dictionary<string, Object> table = new Dictionary<string, Object>();
 
 		public static T Load<T>(string path) where T : Object => table.TryGetValue(path, out var o) ? o as T : null;
 	}
