@@ -1,24 +1,18 @@
 using System.Collections.Generic;
 using System.Linq;
 using TelvaBex.KataKoto;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.UI;
 
 namespace TelvaBex.Host
 {
-	/// <summary>
-	/// What the project's asset files would hold: the data (small, real values), blank art and clips,
-	/// the SceneLists and the prefabs (built under an inactive holder, so they sleep until cloned).
-	/// Made anew by Create at each start, from the Boot scene's builder.
-	/// </summary>
-	public static partial class Assets
+	// アセットファイルが持つもの: 小さな実データ、空のアートとクリップ、SceneList、プレハブ (起動ごとに Boot で Create)
+	public static class Assets
 	{
 		// 置き場
 		public static Transform Holder;
 		// 空のアート
-		public static Texture2D BlankTexture;
 		public static Sprite BlankSprite;
 		public static AudioClip[] BgmClips;
 		public static AudioClip[] SeClips;
@@ -44,7 +38,7 @@ namespace TelvaBex.Host
 		public static IconColorData StarOff, StarOn, StarUnlocked, Present;
 		// プレハブ
 		public static Panel PanelPrefab;
-		public static GameObject EraseEffect, MoveEffect, WipeOutEffect, FeverBackGround;
+		public static GameObject EraseEffect, MoveEffect, WipeOutEffect, ComboEffect, TimeLabel, FeverBackGround;
 		public static GameObject StyleDialog, ModeDialog;
 		// 共通 UI 部品のプレハブ (Widgets): 星アイコン (Image), 報酬ゲージの目盛り (RewardStyleContents)
 		public static GameObject StarIcon, RewardContents;
@@ -57,9 +51,8 @@ namespace TelvaBex.Host
 			Holder = new GameObject("Prefabs").transform;
 			Holder.gameObject.SetActive(false);
 			Object.DontDestroyOnLoad(Holder.gameObject);
-			BlankTexture = Tex("Blank");
 			// 64px を 10 ユニットに (背景の折り返し判定に大きさが要る)
-			BlankSprite = Sprite.Create(BlankTexture, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 6.4f);
+			BlankSprite = Sprite.Create(Tex("Blank"), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 6.4f);
 			BgmClips = StageBgms.Prepend(TitleBgm).Select(n => Clip(n, 60f)).ToArray();
 			SeClips = new[] { 2, 4 }.Concat(Enumerable.Range(7, 20)).Select(i => Clip("se" + i.ToString("000"), 0.5f)).ToArray();
 			EntryTimeline = Timeline("Entry", 1);
@@ -112,9 +105,15 @@ namespace TelvaBex.Host
 			EraseEffect = Effect("EraseEffect");
 			MoveEffect = Effect("MoveEffect");
 			WipeOutEffect = Effect("WipeOutEffect");
+			// コンボのエフェクト (5 秒のパーティクル) と、サバイバルのコンボ加算時間 "+N" (フェードしたら消えてプールに戻る)
+			ComboEffect = Build.Prefab("ComboEffect");
+			ComboEffect.AddComponent<SpriteRenderer>();
+			ComboEffect.AddComponent<ParticleSystem>();
+			ComboEffect.AddComponent<ParticleDestroyer>();
+			TimeLabel = Build.Tmp("AdditionalTime", Holder).gameObject;
+			TimeLabel.AddComponent<TweenSimpleFade>().Set("loopCount", 1);
 			FeverBackGround = BackGround("FeverBackGround", new Color(1f, 0.8f, 0.3f));
-			StarIcon = Build.Prefab("StarIcon");
-			StarIcon.AddComponent<Image>().sprite = BlankSprite;
+			StarIcon = Build.Add<Image>("StarIcon", Holder).gameObject;
 
 			RewardContents = Build.Prefab("RewardStyleContents");
 			RewardContents.AddComponent<RewardStyleContents>()
@@ -125,14 +124,14 @@ namespace TelvaBex.Host
 			StyleDialog = Build.Prefab("StyleDialog");
 			StyleDialog.AddComponent<StyleUnlockedDialog>()
 				.Set("icon", Build.Add<RawImage>("Icon", StyleDialog.transform))
-				.Set("header", Build.Add<TextMeshProUGUI>("Header", StyleDialog.transform))
-				.Set("contents", Build.Add<TextMeshProUGUI>("Contents", StyleDialog.transform));
+				.Set("header", Build.Tmp("Header", StyleDialog.transform))
+				.Set("contents", Build.Tmp("Contents", StyleDialog.transform));
 			OkButton(StyleDialog);
 
 			ModeDialog = Build.Prefab("ModeDialog");
 			ModeDialog.AddComponent<ModeUnclokedDialog>()
-				.Set("header", Build.Add<TextMeshProUGUI>("Header", ModeDialog.transform))
-				.Set("contents", Build.Add<TextMeshProUGUI>("Contents", ModeDialog.transform))
+				.Set("header", Build.Tmp("Header", ModeDialog.transform))
+				.Set("contents", Build.Tmp("Contents", ModeDialog.transform))
 				.Set("refuseCancelTime", 1f);
 			OkButton(ModeDialog);
 		}
@@ -203,12 +202,10 @@ namespace TelvaBex.Host
 			Panels.randomRatios = new[] { 17, 17, 17, 17, 16, 16 };
 		}
 
-		/// <summary>
-		/// A stage: faces are the cube's six colours (left, right, down, up, front, back) as letters of
-		/// "rbgypo" (red, blue, green, yellow, purple, orange); lines are the grid's rows from z = 0
-		/// upward, one letter per x: a colour, # wall, W warp, S speed-up, T rotate. No lines: a random grid.
-		/// Swipes: right +x, left -x, up +z (next line), down -z.
-		/// </summary>
+		// A stage: faces are the cube's six colours (left, right, down, up, front, back) as letters of
+		// "rbgypo" (red, blue, green, yellow, purple, orange); lines are the grid's rows from z = 0
+		// upward, one letter per x: a colour, # wall, W warp, S speed-up, T rotate. No lines: a random grid.
+		// Swipes: right +x, left -x, up +z (next line), down -z.
 		static StageStructureData Stage(string name, string faces, int row, int column, params string[] lines)
 		{
 			var structure = Build.Asset<StageStructureData>(name);

@@ -9,16 +9,12 @@ using UnityEngine.UI;
 
 namespace TelvaBex.Host
 {
-	/// <summary>
-	/// Starts the game and carries out the host's commands; the tests drive the same calls.
-	/// </summary>
+	// Starts the game and carries out the host's commands; the tests drive the same calls.
 	public static class HostGame
 	{
 		static readonly Vector2 Centre = new Vector2(450, 800);
 
-		/// <summary>
-		/// A fresh start: every object, scene and setting of an earlier start is dropped.
-		/// </summary>
+		// A fresh start: every object, scene and setting of an earlier start is dropped.
 		public static void Start(bool debugBuild, string dataPath)
 		{
 			Engine.Reset();
@@ -54,9 +50,7 @@ namespace TelvaBex.Host
 			}
 		}
 
-		/// <summary>
-		/// The Nth (from 1) active object named name that holds a T, in creation order.
-		/// </summary>
+		// The Nth (from 1) active object named name that holds a T, in creation order.
 		static T Find<T>(string name, int n) where T : Behaviour
 		{
 			return UnityEngine.Object.FindObjectsOfType<T>()
@@ -70,11 +64,16 @@ namespace TelvaBex.Host
 			return space < 0 ? (arg, "") : (arg.Substring(0, space), arg.Substring(space + 1));
 		}
 
-		static void Click(string arg)
+		// NAME [N]
+		static (string, int) NameAndN(string arg)
 		{
 			var (name, rest) = NameAndRest(arg);
-			int n = 1;
-			if (!int.TryParse(rest, out n)) { name = arg; n = 1; }
+			return int.TryParse(rest, out int n) ? (name, n) : (arg, 1);
+		}
+
+		static void Click(string arg)
+		{
+			var (name, n) = NameAndN(arg);
 			var button = UnityEngine.Object.FindObjectsOfType<Button>()
 				.Where(b => b.gameObject.name == name && b.isActiveAndEnabled && b.IsInteractable())
 				.Skip(n - 1).FirstOrDefault();
@@ -85,9 +84,7 @@ namespace TelvaBex.Host
 
 		static void Toggle(string arg)
 		{
-			var (name, rest) = NameAndRest(arg);
-			int n = 1;
-			if (!int.TryParse(rest, out n)) { name = arg; n = 1; }
+			var (name, n) = NameAndN(arg);
 			var toggle = Find<Toggle>(name, n);
 			if (toggle == null || !toggle.IsInteractable()) Console.WriteLine("no toggle: " + arg);
 			else toggle.isOn = !toggle.isOn;
@@ -103,10 +100,8 @@ namespace TelvaBex.Host
 			Engine.Frame();
 		}
 
-		/// <summary>
-		/// The game's grid lies at 45°: right is up-right on the screen, up is up-left, left is
-		/// down-left and down is down-right.
-		/// </summary>
+		// The game's grid lies at 45°: right is up-right on the screen, up is up-left, left is
+		// down-left and down is down-right.
 		static void Swipe(string direction)
 		{
 			float angle = direction switch { "right" => 45f, "up" => 135f, "left" => 225f, _ => 315f } * MathF.PI / 180f;
@@ -118,9 +113,7 @@ namespace TelvaBex.Host
 			Drag(new Vector2(direction == "right" ? 300f : -300f, 0f));
 		}
 
-		/// <summary>
-		/// A finger pressed, moved and released over three frames.
-		/// </summary>
+		// A finger pressed, moved and released over three frames.
 		static void Drag(Vector2 move)
 		{
 			TouchManager.Instance.PressPointer(Centre);

@@ -2,9 +2,7 @@ using System;
 
 namespace TelvaBex.Host
 {
-	/// <summary>
-	/// The start: plays Unity's part. Boots the game, then reads one command a line from standard input.
-	/// </summary>
+	// The start: plays Unity's part. Boots the game, then reads one command a line from standard input.
 	public static class Program
 	{
 		public static int Main(string[] args)

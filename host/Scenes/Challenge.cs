@@ -1,6 +1,6 @@
+using System.Linq;
 using MK.Glow;
 using TelvaBex.KataKoto;
-using TMPro;
 using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.Playables;
@@ -8,44 +8,21 @@ using UnityEngine.UI;
 
 namespace TelvaBex.Host
 {
-	/// <summary>
-	/// Challenge mode: stage select, the game itself (both modes play in it) and the challenge result.
-	/// </summary>
+	// Challenge mode: stage select, the game itself (both modes play in it) and the challenge result.
 	public static partial class Scenes
 	{
-		static TextMeshProUGUI ChTmp(string name, Transform parent, string text = "")
-		{
-			var t = Build.Add<TextMeshProUGUI>(name, parent);
-			t.text = text;
-			return t;
-		}
-
-		static Image ChImage(string name, Transform parent)
-		{
-			var image = Build.Add<Image>(name, parent);
-			image.sprite = Assets.BlankSprite;
-			return image;
-		}
-
-		// プレハブは置き場に一度だけ作る (新しい起動では作り直す)
 		static StageSelectButton stageButton;
-		static GameObject comboEffect, timeLabel;
 
 		static StageSelectButton StageButtonPrefab()
 		{
 			var prefab = Build.Prefab("StageSelectButton").AddComponent<StageSelectButton>();
 			var button = Build.Button("StageButton", prefab.transform);
-			button.image.sprite = Assets.BlankSprite;
-			var clearIcon = ChImage("ClearIcon", prefab.transform).gameObject;
-			var completeIcon = ChImage("CompleteIcon", prefab.transform).gameObject;
-			clearIcon.SetActive(false);
-			completeIcon.SetActive(false);
 			prefab.Set("stageHeader", Build.Text("StageHeader", prefab.transform))
 				.Set("button", button)
-				.Set("stageThumbnail", ChImage("Thumbnail", button.transform))
-				.Set("evaluationView", Widgets.Evaluation("Evaluation", prefab.transform))
-				.Set("clearIcon", clearIcon)
-				.Set("completeIcon", completeIcon)
+				.Set("stageThumbnail", Build.Add<Image>("Thumbnail", button.transform))
+				.Set("evaluationView", Widgets.Evaluation(prefab.transform))
+				.Set("clearIcon", Build.Obj("ClearIcon", prefab.transform))
+				.Set("completeIcon", Build.Obj("CompleteIcon", prefab.transform))
 				.Set("activeSprite", Assets.BlankSprite)
 				.Set("deactiveSprite", Assets.BlankSprite);
 			return prefab;
@@ -55,11 +32,7 @@ namespace TelvaBex.Host
 		static void ChallengeSelect()
 		{
 			var root = Build.Obj("ChallengeSelect").transform;
-			if (stageButton == null) stageButton = StageButtonPrefab();
-
-			// ページ
-			int count = 0;
-			foreach (var level in Assets.Levels) count = Mathf.Max(count, level.stageDataArray.Length);
+			int count = Assets.Levels.Max(l => l.stageDataArray.Length);
 			var pages = Build.Add<MovePageView>("Pages", root);
 			var contents = new RectTransform[3];
 			for (int i = 0; i < contents.Length; i++)
@@ -68,7 +41,7 @@ namespace TelvaBex.Host
 				contents[i] = page.gameObject.AddComponent<RectTransform>();
 				contents[i].sizeDelta = new Vector2(900, 1600);
 				page.Set("levelHeader", Build.Text("LevelHeader", page.transform))
-					.Set("stageSelectPrefab", stageButton)
+					.Set("stageSelectPrefab", Build.Keep(ref stageButton, StageButtonPrefab))
 					.Set("contentsParent", Build.Add<RectTransform>("Contents", page.transform))
 					.Set("gameScene", Assets.GameScenes)
 					.Set("contentsCount", count);
@@ -88,8 +61,7 @@ namespace TelvaBex.Host
 			Build.Add<RewardStyleGaugeSetter>("RewardStyleGaugeSetter", root).Set("rewardGauge", Widgets.RewardGauge(root));
 			Build.Add<PlayerStarInfo>("PlayerStarInfo", root).Set("counterText", Build.Text("StarCount", root));
 
-			var back = Build.Button("BackButton", root);
-			back.onClick.AddListener(back.gameObject.AddComponent<SimpleSceneLoader>().Set("loadSceneList", Assets.TitleScenes).BackScene);
+			Build.Button("BackButton", root, Build.Loader(root, Assets.TitleScenes).BackScene);
 		}
 
 		// ゲーム本体 (チャレンジもサバイバルもここで遊ぶ)
@@ -123,21 +95,21 @@ namespace TelvaBex.Host
 			// UI
 			var ui = Build.Add<GameUIView>("GameUI");
 			var u = ui.transform;
-			var timeHeader = ChTmp("TimeTextHeader", u, "TIME");
-			ChTmp("TimeText", timeHeader.transform);
-			ChTmp("ScoreText", u, "0");
-			ChTmp("ComboCountText", u);
-			ChTmp("ComboSuffix", u, "COMBO");
-			ChTmp("ComboWordText", u);
-			ChTmp("ComboScoreText", u);
-			ChImage("Gauge", u).fillAmount = 0f;
-			ChImage("GaugeFlash", u);
-			ChTmp("StageText", u);
+			var timeHeader = Build.Tmp("TimeTextHeader", u, "TIME");
+			Build.Tmp("TimeText", timeHeader.transform);
+			Build.Tmp("ScoreText", u, "0");
+			Build.Tmp("ComboCountText", u);
+			Build.Tmp("ComboSuffix", u, "COMBO");
+			Build.Tmp("ComboWordText", u);
+			Build.Tmp("ComboScoreText", u);
+			Build.Add<Image>("Gauge", u).fillAmount = 0f;
+			Build.Add<Image>("GaugeFlash", u);
+			Build.Tmp("StageText", u);
 			Build.Button("PauseButton", u);
 			Build.Button("AdButton", u);
 			var gameEnd = Build.Add<PlayableDirector>("GameEnd", u);
 			gameEnd.playableAsset = Assets.GameEndTimeline;
-			ChTmp("GameEndText", gameEnd.transform);
+			Build.Tmp("GameEndText", gameEnd.transform);
 			gameEnd.gameObject.SetActive(false);
 			var wipeOut = Build.Add<PlayableDirector>("WipeOut", u);
 			wipeOut.playableAsset = Assets.WipeOutTimeline;
@@ -145,26 +117,12 @@ namespace TelvaBex.Host
 			ui.Set("gameEndDirector", gameEnd).Set("wipeOutDirector", wipeOut);
 
 			// サバイバルのコンボ加算時間 "+N" (フェードしたら消えてプールに戻る)
-			if (timeLabel == null)
-			{
-				timeLabel = Build.Prefab("AdditionalTime");
-				timeLabel.AddComponent<TextMeshProUGUI>();
-				timeLabel.AddComponent<TweenSimpleFade>().Set("loopCount", 1).Set("to", 0f);
-			}
 			var pool = Build.Add<PrefabObjectPool>("AdditionalTimeParent", u);
-			pool.Set("prefab", timeLabel).Set("parent", pool.transform);
+			pool.Set("prefab", Assets.TimeLabel).Set("parent", pool.transform);
 
 			var uiPresenter = Build.Add<GameUIPresenter>("GameUIPresenter").Set("view", ui).Set("comboTextData", Assets.ComboText);
 
-			// コンボのエフェクト: パーティクルが終われば消える
-			if (comboEffect == null)
-			{
-				comboEffect = Build.Prefab("ComboEffect");
-				comboEffect.AddComponent<SpriteRenderer>().sprite = Assets.BlankSprite;
-				comboEffect.AddComponent<ParticleSystem>();
-				comboEffect.AddComponent<ParticleDestroyer>();
-			}
-			var combo = Build.Add<ComboEffectCreator>("ComboEffect").Set("effectPrefab", comboEffect)
+			var combo = Build.Add<ComboEffectCreator>("ComboEffect").Set("effectPrefab", Assets.ComboEffect)
 				.Set("comboColors", new[] { Color.white, Color.yellow, new Color(1f, 0.5f, 0f), new Color(1f, 0.2f, 0.2f) });
 
 			// 背景: フィーバー背景は最初のモード通知でフェードアウトして消える
@@ -191,18 +149,12 @@ namespace TelvaBex.Host
 			var r = view.transform;
 			var group = view.gameObject.AddComponent<CanvasGroup>();
 			group.alpha = 0f;
-			ChTmp("StageInfo", r);
-			ChTmp("ResultContents", r);
+			Build.Tmp("StageInfo", r);
+			Build.Tmp("ResultContents", r);
 			Build.Button("SelectButton", r);
 			Build.Button("RetryButton", r);
 			Build.Button("NextButton", r);
 			Build.Button("ArchieveStar", r);
-
-			var stars = new IconDataSetter[3];
-			for (int i = 0; i < stars.Length; i++)
-			{
-				stars[i] = ChImage("Star" + (i + 1), r).gameObject.AddComponent<IconDataSetter>().Set("colorData", Assets.StarOff);
-			}
 
 			// 星の条件 (ArchieveStar で開く)
 			var requirement = Build.Obj("StarRequirement", r);
@@ -212,7 +164,7 @@ namespace TelvaBex.Host
 			view.Set("resultProc", view.gameObject.AddComponent<GameResultProc>())
 				.Set("topScene", Assets.ChallengeSelectScenes)
 				.Set("canvasGroup", group)
-				.Set("starIcons", stars)
+				.Set("starIcons", Widgets.ResultStars(r))
 				.Set("achieveIcon", Assets.StarOn)
 				.Set("rewardGauge", Widgets.RewardGauge(r))
 				.Set("unlockDialog", Assets.ModeDialog)

@@ -1,16 +1,11 @@
-using System;
 using TelvaBex.KataKoto;
-using TMPro;
 using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace TelvaBex.Host
 {
-	/// <summary>
-	/// サバイバル選択とリザルト、ポーズ、広告、スコア画面、スタイル設定のシーン
-	/// </summary>
+	// サバイバル選択とリザルト、ポーズ、広告、スコア画面、スタイル設定のシーン
 	public static partial class Scenes
 	{
 		static SurvivalModeButton survivalButton;
@@ -23,9 +18,9 @@ namespace TelvaBex.Host
 			var root = Build.Obj("SurvivalSelect").transform;
 			root.gameObject.AddComponent<SurvivalModeSelectView>()
 				.Set("gameScene", Assets.GameScenes)
-				.Set("prefab", ModeParts.Keep(ref survivalButton, SurvivalButtonPrefab))
+				.Set("prefab", Build.Keep(ref survivalButton, SurvivalButtonPrefab))
 				.Set("contentsParent", Build.Obj("Contents", root).transform);
-			Build.Button("BackButton", root, ModeParts.Loader(root, Assets.TitleScenes).LoadScene);
+			Build.Button("BackButton", root, Build.Loader(root, Assets.TitleScenes).LoadScene);
 		}
 
 		static SurvivalModeButton SurvivalButtonPrefab()
@@ -37,8 +32,8 @@ namespace TelvaBex.Host
 				.Set("selectButton", Build.Button("SelectButton", t))
 				.Set("timeLimitHeader", Build.Text("TimeLimit", t))
 				.Set("stageCountHeader", Build.Text("StageCount", t))
-				.Set("completeHeader", Build.Add<Image>("CompleteHeader", t).gameObject)
-				.Set("evaluationView", Widgets.Evaluation("Evaluation", t))
+				.Set("completeHeader", Build.Obj("CompleteHeader", t))
+				.Set("evaluationView", Widgets.Evaluation(t))
 				.Set("activeSprite", Assets.BlankSprite)
 				.Set("deactiveSprite", Assets.BlankSprite)
 				.Set("lockedView", locked)
@@ -50,20 +45,15 @@ namespace TelvaBex.Host
 			var root = Build.Obj("GameResultSurvival").transform;
 			var canvas = root.gameObject.AddComponent<CanvasGroup>();
 			canvas.alpha = 0f;
-			var stars = new IconDataSetter[3];
-			for (int i = 0; i < stars.Length; i++)
-			{
-				stars[i] = Build.Add<Image>("Star" + (i + 1), root).gameObject.AddComponent<IconDataSetter>().Set("colorData", Assets.StarOff);
-			}
-			Build.Add<TextMeshProUGUI>("StageInfo", root);
-			Build.Add<TextMeshProUGUI>("ResultContents", root);
+			Build.Tmp("StageInfo", root);
+			Build.Tmp("ResultContents", root);
 			Build.Button("RetryButton", root);
 			Build.Button("SelectButton", root);
 			root.gameObject.AddComponent<SurvivalResultView>()
 				.Set("resultProc", root.gameObject.AddComponent<GameResultProc>())
 				.Set("topScene", Assets.SurvivalSelectScenes)
 				.Set("canvasGroup", canvas)
-				.Set("starIcons", stars)
+				.Set("starIcons", Widgets.ResultStars(root))
 				.Set("achieveIcon", Assets.StarOn)
 				.Set("rewardGauge", Widgets.RewardGauge(root));
 		}
@@ -71,7 +61,7 @@ namespace TelvaBex.Host
 		static void GamePause()
 		{
 			var root = Build.Obj("GamePause").transform;
-			Build.Add<TextMeshProUGUI>("StageInfo", root);
+			Build.Tmp("StageInfo", root);
 			Build.Text("SelectText", Build.Button("SelectButton", root).transform);
 			Build.Text("RetryText", Build.Button("RetryButton", root).transform);
 			Build.Button("PlayButton", root);
@@ -93,7 +83,7 @@ namespace TelvaBex.Host
 		static void Score()
 		{
 			var root = Build.Obj("Score").transform;
-			var loader = ModeParts.Loader(root, Assets.TitleScenes, "ScoreChallengeDetail");
+			var loader = Build.Loader(root, Assets.TitleScenes, "ScoreChallengeDetail");
 			var sound = root.gameObject.AddComponent<SimpleSoundPlayer>();
 			var pages = Build.Obj("Pages", root).transform;
 			// チャレンジのレベル一覧
@@ -101,15 +91,15 @@ namespace TelvaBex.Host
 			challenge.gameObject.AddComponent<ScoreChallengeModeLevelView>()
 				.Set("rootcanvas", root.gameObject)
 				.Set("totalScoreView", Build.Text("ChallengeTotal", challenge))
-				.Set("prefab", ModeParts.Keep(ref levelRow, LevelRowPrefab))
+				.Set("prefab", Build.Keep(ref levelRow, LevelRowPrefab))
 				.Set("contetnsParent", Build.Obj("Levels", challenge).transform)
 				.Set("sceneLoader", loader);
 			// サバイバルの難易度一覧
 			var survival = Build.Add<RectTransform>("SurvivalPage", pages);
 			var modes = Build.Obj("Modes", survival).transform;
-			var (front, requirement) = ModeParts.Requirements(survival);
+			var (front, requirement) = Widgets.Requirements(survival);
 			survival.gameObject.AddComponent<ScoreSurvivalModeView>()
-				.Set("prefab", ModeParts.Keep(ref survivalRow, SurvivalRowPrefab))
+				.Set("prefab", Build.Keep(ref survivalRow, SurvivalRowPrefab))
 				.Set("contentsParent", modes)
 				.Set("starCounterView", Build.Text("SurvivalStars", survival))
 				.Set("frontPanel", front)
@@ -146,27 +136,27 @@ namespace TelvaBex.Host
 				.Set("modeHeader", Build.Text("ModeHeader", t))
 				.Set("hiScoreContens", Build.Text("HiScore", t))
 				.Set("clearStageContents", Build.Text("ClearStage", t))
-				.Set("completeIcon", Build.Add<Image>("CompleteIcon", t).gameObject)
-				.Set("perfectIcon", Build.Add<Image>("PerfectIcon", t).gameObject)
+				.Set("completeIcon", Build.Obj("CompleteIcon", t))
+				.Set("perfectIcon", Build.Obj("PerfectIcon", t))
 				.Set("button", Build.Button("DetailButton", t))
-				.Set("evaluationView", Widgets.Evaluation("Evaluation", t));
+				.Set("evaluationView", Widgets.Evaluation(t));
 		}
 
 		static void ScoreChallengeDetail()
 		{
 			var root = Build.Obj("ScoreChallengeDetail").transform;
 			var stages = Build.Obj("Stages", root).transform;
-			var (front, requirement) = ModeParts.Requirements(root);
+			var (front, requirement) = Widgets.Requirements(root);
 			root.gameObject.AddComponent<ScoreChallengeModeDetailView>()
 				.Set("totalScoreView", Build.Text("LevelTotal", root))
 				.Set("levelHeader", Build.Text("LevelHeader", root))
 				.Set("starCounter", Build.Text("LevelStars", root))
-				.Set("prefab", ModeParts.Keep(ref stageRow, StageRowPrefab))
+				.Set("prefab", Build.Keep(ref stageRow, StageRowPrefab))
 				.Set("contentsParent", stages)
 				.Set("frontPanel", front)
 				.Set("requirementView", requirement)
 				.Set("soundPlayer", root.gameObject.AddComponent<SimpleSoundPlayer>());
-			Build.Button("BackButton", root, ModeParts.Loader(root, Assets.ScoreScenes).RemoveCurrentScene);
+			Build.Button("BackButton", root, Build.Loader(root, Assets.ScoreScenes).RemoveCurrentScene);
 		}
 
 		static ScoreChallengeModeContents StageRowPrefab()
@@ -176,9 +166,9 @@ namespace TelvaBex.Host
 				.Set("stageHeader", Build.Text("StageHeader", t))
 				.Set("hiScoreContents", Build.Text("HiScore", t))
 				.Set("maxComboContents", Build.Text("MaxCombo", t))
-				.Set("evaluationView", Widgets.Evaluation("Evaluation", t))
-				.Set("completeIcon", Build.Add<Image>("CompleteIcon", t).gameObject)
-				.Set("perfectIcon", Build.Add<Image>("PerfectIcon", t).gameObject)
+				.Set("evaluationView", Widgets.Evaluation(t))
+				.Set("completeIcon", Build.Obj("CompleteIcon", t))
+				.Set("perfectIcon", Build.Obj("PerfectIcon", t))
 				.Set("button", Build.Button("DetailButton", t));
 		}
 
@@ -188,9 +178,9 @@ namespace TelvaBex.Host
 			var contents = Build.Add<ToggleGroup>("Contents", root).transform;
 			root.gameObject.AddComponent<StyleSettingView>()
 				.Set("textureDataList", Assets.Styles)
-				.Set("prefab", ModeParts.Keep(ref styleContents, StylePrefab))
+				.Set("prefab", Build.Keep(ref styleContents, StylePrefab))
 				.Set("contentsParent", contents)
-				.Set("backButton", Build.Button("BackButton", root, ModeParts.Loader(root, Assets.TitleScenes).BackScene));
+				.Set("backButton", Build.Button("BackButton", root, Build.Loader(root, Assets.TitleScenes).BackScene));
 		}
 
 		// パネルの色ごとに台と絵柄を並べる
@@ -217,31 +207,6 @@ namespace TelvaBex.Host
 				.Set("unlockedIcon", Assets.BlankSprite)
 				.Set("button", Build.Button("StyleSelectButton", t));
 			return t.gameObject;
-		}
-	}
-
-	static class ModeParts
-	{
-		// プレハブは置き場ごとに一度だけ作る (置き場が作り直されると消える)
-		public static T Keep<T>(ref T cache, Func<T> make) where T : Object
-		{
-			if (!cache) cache = make();
-			return cache;
-		}
-
-		public static SimpleSceneLoader Loader(Transform on, SceneList list, string addScene = "")
-		{
-			return on.gameObject.AddComponent<SimpleSceneLoader>().Set("loadSceneList", list).Set("addSceneName", addScene);
-		}
-
-		// 押すと閉じる前面パネルと、その上の星の条件
-		public static (GameObject, StarRequirementView) Requirements(Transform parent)
-		{
-			var front = Build.Button("FrontPanel", parent);
-			front.onClick.AddListener(() => front.gameObject.SetActive(false));
-			var view = Widgets.StarRequirements(front.transform);
-			front.gameObject.SetActive(false);
-			return (front.gameObject, view);
 		}
 	}
 }

@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace TelvaBex.Host
 {
-	/// <summary>
-	/// Every scene the game loads by name, each built as its scene file would hold it.
-	/// </summary>
+	// Every scene the game loads by name, each built as its scene file would hold it.
 	public static partial class Scenes
 	{
 		public static void Register()

@@ -13,10 +13,7 @@ namespace TelvaBex.Host
 			Build.Add<GameStarter>("GameStarter")
 				.Set("scenes", new[] { Assets.ChallengeSelectScenes, Assets.SurvivalSelectScenes, Assets.ScoreScenes });
 			var transition = Build.Add<TransitionScreen>("TransitionScreen");
-			var canvas = Build.Obj("Canvas", transition.transform);
-			var fade = Build.Add<Image>("FadeImage", canvas.transform);
-			fade.rectTransform.sizeDelta = new Vector2(900, 1600);
-			transition.Set("canvasObject", canvas).Set("image", fade);
+			transition.Set("image", Build.Add<Image>("FadeImage", transition.transform));
 			Build.Add<SetTargetFrameRate>("SetTargetFrameRate");
 			Build.Add<MultiTouchUtility>("MultiTouchUtility");
 		}
@@ -62,16 +59,14 @@ namespace TelvaBex.Host
 			var root = Build.Obj("Title").transform;
 			Build.Add<RandomBackGroundSetter>("BackGround", root);
 			Build.Add<SimpleBgmPlayer>("SimpleBgmPlayer", root).Set("fileName", Assets.TitleBgm);
-			TitleLoader("ChallengeButton", root, Assets.ChallengeSelectScenes, null, l => l.LoadScene);
-			TitleLoader("SurvivalButton", root, Assets.SurvivalSelectScenes, null, l => l.LoadScene);
-			TitleLoader("ScoreButton", root, Assets.ScoreScenes, null, l => l.LoadScene);
-			TitleLoader("StyleButton", root, null, "StyleSetting", l => l.AddScene);
-			var share = Build.Button("ShareButton", root);
-			share.onClick.AddListener(share.gameObject.AddComponent<RunSocialWorker>().Run);
-			var site = Build.Button("SiteButton", root);
-			var url = site.gameObject.AddComponent<OpenURL>();
+			Build.Button("ChallengeButton", root, Build.Loader(root, Assets.ChallengeSelectScenes).LoadScene);
+			Build.Button("SurvivalButton", root, Build.Loader(root, Assets.SurvivalSelectScenes).LoadScene);
+			Build.Button("ScoreButton", root, Build.Loader(root, Assets.ScoreScenes).LoadScene);
+			Build.Button("StyleButton", root, Build.Loader(root, null, "StyleSetting").AddScene);
+			Build.Button("ShareButton", root, root.gameObject.AddComponent<RunSocialWorker>().Run);
+			var url = root.gameObject.AddComponent<OpenURL>();
 			url.URLNameForIOS = url.URLNameForAndroid = "https://www.example.com/katakoto/";
-			site.onClick.AddListener(url.Run);
+			Build.Button("SiteButton", root, url.Run);
 
 			var sound = Build.Add<SoundControllView>("SoundControllView", root);
 			var bgmSlider = Build.Add<Slider>("BgmSlider", sound.transform);
@@ -83,14 +78,6 @@ namespace TelvaBex.Host
 
 			var stars = Build.Add<PlayerStarInfo>("PlayerStarInfo", root);
 			stars.Set("counterText", Build.Text("StarCountText", stars.transform));
-		}
-
-		// SimpleSceneLoader を持つボタン (押すと action がその loader の処理を呼ぶ)
-		static void TitleLoader(string name, Transform parent, SceneList list, string addScene, System.Func<SimpleSceneLoader, UnityEngine.Events.UnityAction> action)
-		{
-			var button = Build.Button(name, parent);
-			var loader = button.gameObject.AddComponent<SimpleSceneLoader>().Set("loadSceneList", list).Set("addSceneName", addScene);
-			button.onClick.AddListener(action(loader));
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace TelvaBex.KataKoto
         }
 
         /// <summary>
-        /// サイズを変える; every cell becomes empty.
+        /// サイズを変える（全セルが空になる）
         /// </summary>
         public void Resize(int rowCount, int columnCount)
         {
