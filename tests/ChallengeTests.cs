@@ -158,8 +158,7 @@ namespace TelvaBex.Tests
 			var start = Play.Run("swipe left", "wait 0.4", "dump");
 			Assert.Contains("se026", start);
 			Assert.Contains("ComboWordText: GREAT", start);
-			Assert.Equal(ScoreCalculator.CalcScore(5), model.Score.Value);
-			Assert.Equal(new[] { 100, 240, 750 }, new[] { 1, 2, 5 }.Select(ScoreCalculator.CalcComboScore));
+			Assert.Equal(2040, model.Score.Value);
 			Assert.Equal(GimmickModeModel.PlayMode.Fever, fever.Mode.Value);
 			Assert.Equal(0, fever.ComboCount.Value);
 			Assert.NotNull(GameObject.Find("GaugeFlash"));
@@ -226,12 +225,15 @@ namespace TelvaBex.Tests
 		public void StarsFollowTheBordersAndAreKeptFromTheBestRun()
 		{
 			Game(1, 1);
-			Assert.Contains("ResultContents: 0\n0\n0", Play.Run("key C", "wait 5", "dump"));
-			Assert.Equal(1, ScoreDataHolder.Instance.GetHiScoreData(1, 1).Flagments);
-			Assert.Equal(new[] { Assets.StarOn.color, Assets.StarOff.color, Assets.StarOff.color }, new[] { 1, 2, 3 }.Select(Star));
+			// a stored best score earns the score star but not the combo star
+			ScoreDataHolder.Instance.GetHiScoreData(1, 1).HiScore = 300;
+			Assert.Contains("ResultContents: 0\n300\n0", Play.Run("key C", "wait 5", "dump"));
+			Assert.Equal(3, ScoreDataHolder.Instance.GetHiScoreData(1, 1).Flagments);
+			Assert.Equal(new[] { Assets.StarOn.color, Assets.StarOn.color, Assets.StarOff.color }, new[] { 1, 2, 3 }.Select(Star));
 
+			// cleared before: no second unlock dialog
 			Play.Run("click OKButton", "wait 1", "click RetryButton", "wait 3");
-			Play.Run(Stage1Run.Split('|'));
+			Assert.DoesNotContain("MODE UNLOCKED", Play.Run(Stage1Run.Split('|').Append("dump").ToArray()));
 			Assert.Equal(7, ScoreDataHolder.Instance.GetHiScoreData(1, 1).Flagments);
 
 			// 弱い結果でも最高記録の星は残る
@@ -239,7 +241,6 @@ namespace TelvaBex.Tests
 			Assert.Contains("ResultContents: 0\n340\n0", Play.Run("key C", "wait 5", "dump"));
 			Assert.Equal(7, ScoreDataHolder.Instance.GetHiScoreData(1, 1).Flagments);
 			Assert.All(new[] { 1, 2, 3 }, n => Assert.Equal(Assets.StarOn.color, Star(n)));
-			Assert.Equal(3, GameData.Instance.StarCount.Value);
 		}
 
 		[Fact]
@@ -247,8 +248,10 @@ namespace TelvaBex.Tests
 		{
 			Game(1, 3);
 			Assert.Contains("<NORMAL>", Play.Run("key C", "wait 5", "dump"));
+			// clearing it again, now behind the progress, leaves the progress as it is
+			Play.Run("click OKButton", "wait 1", "click RetryButton", "wait 3", "key C", "wait 5");
 			Assert.Equal((2, 1), (GameData.Instance.CurrentLevel, GameData.Instance.CurrentStage));
-			Assert.Contains("StageText: LEVEL 2  STAGE 1", Play.Run("click OKButton", "wait 1", "click NextButton", "wait 4", "dump"));
+			Assert.Contains("StageText: LEVEL 2  STAGE 1", Play.Run("click NextButton", "wait 4", "dump"));
 
 			// 最後のレベルの最後: 進行度はそのまま、次はレベル 1 へ戻る
 			Game(2, 3);

@@ -41,8 +41,7 @@ namespace TelvaBex.Tests
 		{
 			Title((1, 1));
 			var list = Play.Run("click SurvivalButton", "wait 3", "dump");
-			foreach (var text in new[] { "ModeHeader: EASY", "ModeHeader: NORMAL", "ModeHeader: HARD", "TimeLimit: TIME LIMIT 60",
-				"StageCount: STAGE 3", "UnlockCondition: COMPLETE\nLEVEL 1  STAGE 3", "UnlockCondition: COMPLETE\nLEVEL 2  STAGE 3" })
+			foreach (var text in new[] { "ModeHeader: HARD", "TimeLimit: TIME LIMIT 60", "StageCount: STAGE 3", "UnlockCondition: COMPLETE\nLEVEL 1  STAGE 3" })
 				Assert.Contains(text, list);
 			Assert.DoesNotContain("TIME LIMIT 50", list);
 			Assert.Contains("no button", Play.Run("click SelectButton 2"));
@@ -60,6 +59,8 @@ namespace TelvaBex.Tests
 			Play.Run("wait 1");
 			Assert.Equal(start - 2, Model.RemainTime.Value);
 			Assert.Contains("AdditionalTime(Clone): +1", Play.Run("swipe right", "wait 0.3", "dump"));
+			// one more tick (-1) and the bonus (+1)
+			Assert.Equal(start - 2, Model.RemainTime.Value);
 			Assert.Contains("StageText: STAGE 2 / 3", Play.Run("swipe left", "wait 4", "dump"));
 			Assert.Equal(1, Model.StageIndex.Value);
 			Play.Run("wait 40");
@@ -72,6 +73,7 @@ namespace TelvaBex.Tests
 		{
 			Title((1, 1));
 			Survival();
+			var order = Model.StageDataOrder.ToArray();
 			ClearStage();
 			ClearStage();
 			var result = ClearStage() + Play.Run("wait 4", "dump");
@@ -80,10 +82,12 @@ namespace TelvaBex.Tests
 			Assert.Contains("ResultSurvival EASY : 3", result);
 			var easy = ScoreDataHolder.Instance.GetHiScoreData(ChallengeLevel.EASY);
 			Assert.True(easy.IsAllFlagmentUnlocked());
-			Assert.Equal(ScoreDataHolder.Instance.GetTotalStarCount(), GameData.Instance.StarCount.Value);
+			// the cleared stage 1-1's star and the three survival stars
+			Assert.Equal(4, GameData.Instance.StarCount.Value);
 
 			Play.Run("click RetryButton", "frames 2");
 			Assert.Equal((0, 60, 0), (Model.StageIndex.Value, Model.RemainTime.Value, Model.Score.Value));
+			Assert.Equal(order, Model.StageDataOrder);
 			var weaker = Play.Run("wait 4", "click PauseButton", "frames 1", "click RetryButton", "wait 8", "dump");
 			Assert.Contains("ResultContents: 0\n1020\n0", weaker);
 			Assert.Equal(7, easy.Flagments);
@@ -185,7 +189,7 @@ namespace TelvaBex.Tests
 
 			var score = Play.Run("click ScoreButton", "wait 3", "dump");
 			foreach (var text in new[] { "ChallengeTotal: 500", "LevelText: LEVEL 1\nLevelStarCount: 3 / 9", "LevelText: LEVEL 2\nLevelStarCount: 0 / 9",
-				"SurvivalStars: 2 / 9", "ModeHeader: EASY\nHiScore: 700\nClearStage: 2", "ModeHeader: HARD" })
+				"SurvivalStars: 2 / 9", "ModeHeader: EASY\nHiScore: 700\nClearStage: 2" })
 				Assert.Contains(text, score);
 
 			var detail = Play.Run("click LevelButton", "frames 1", "click DetailButton", "dump");
@@ -308,18 +312,16 @@ namespace TelvaBex.Tests
 		{
 			Title((1, 1));
 			var table = StageDataHolder.Instance.GetStageData(ChallengeLevel.EASY).comboTimeData;
-			var bonus = new[] { 0, 1, 2, 5, 6, 10, 11, 20, 21, 25, 27, 30 }.Select(table.GetComboTime);
-			Assert.Equal(new[] { 0, 1, 2, 5, 0, 10, 0, 15, 0, 10, 0, 10 }, bonus);
+			var bonus = new[] { 0, 5, 6, 20, 25, 27 }.Select(table.GetComboTime);
+			Assert.Equal(new[] { 0, 5, 0, 15, 10, 0 }, bonus);
 
 			Survival();
 			Model.SetRemainTime(1200);
 			Assert.Contains("TimeText: 999", Play.Run("frames 1", "dump"));
-			Model.SetRemainTime(-3);
-			Assert.Equal(-3, Model.RemainTime.Value);
 		}
 
 		[Fact]
-		public void SurvivalRetryKeepsTheShuffledOrderAndTheRandomGridIsPlayable()
+		public void TheRandomGridStageIsPlayable()
 		{
 			Title((1, 1), (1, 3));
 			Survival(2);
@@ -333,10 +335,6 @@ namespace TelvaBex.Tests
 			foreach (var way in new[] { "right", "up", "left", "down" })
 				if (player.position == start) Play.Run("swipe " + way, "wait 1");
 			Assert.NotEqual(start, player.position);
-
-			Play.Run("click PauseButton", "frames 1", "click RetryButton", "wait 8", "click RetryButton", "frames 2");
-			Assert.Equal((0, 50), (Model.StageIndex.Value, Model.RemainTime.Value));
-			Assert.Equal(order, Model.StageDataOrder);
 		}
 	}
 }

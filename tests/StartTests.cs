@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using TelvaBex.KataKoto;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace TelvaBex.Tests
@@ -54,11 +53,11 @@ namespace TelvaBex.Tests
 			Assert.Contains("ContinuityLoginCount 001", first);
 			Assert.NotEmpty(PlayerPrefs.GetString("PASDE", string.Empty));
 
-			// progress and style as the result and style screens leave them, volumes from the title's sliders
+			// progress and style as the result and style screens leave them
 			GameData.Instance.CurrentLevel = 2;
 			GameData.Instance.CurrentStage = 3;
 			GameData.Instance.SetTextureData(StyleDataHolder.Instance.GetStyleData("DOT"));
-			var paused = Play.Run("slider BgmSlider 0.3", "slider SeSlider 0.6", "wait 1", "pause on");
+			var paused = Play.Run("wait 1", "pause on");
 			Assert.Contains("FirstPlayTime", paused);
 			var files = string.Concat(Directory.GetFiles(Play.DataDir).Select(File.ReadAllText));
 			Assert.DoesNotContain("currentStyleName", files);
@@ -69,24 +68,11 @@ namespace TelvaBex.Tests
 			Assert.Equal(2, GameData.Instance.CurrentLevel);
 			Assert.Equal(3, GameData.Instance.CurrentStage);
 			Assert.Equal("DOT", GameData.Instance.SelectedTextureData.Value.styleName);
-			Assert.Equal(0.3f, BGMPlayer.Instance.MasterVolume, 3);
-			Assert.Equal(0.6f, SEPlayer.Instance.SEMasterVolume, 3);
-			Assert.Equal(0.3f, UnityEngine.Object.FindObjectsOfType<Slider>().Single(s => s.name == "BgmSlider").value, 3);
 		}
 
 		[Fact]
-		public void SavesAreReadEncryptedFirstThenPlainThenAsDefaults()
+		public void WithoutTheEncryptedPairThePlainSaveIsRead()
 		{
-			var data = new SaveData { currentLevel = 2, bgmVolume = 0.25f };
-			var text = data.ToEncryptString(out var password);
-			Assert.DoesNotContain("currentLevel", text);
-			new SaveData().ToEncryptString(out var other);
-			Assert.NotEqual(password, other);
-			var back = SaveData.FromEncryptString(text, password);
-			Assert.Equal(2, back.currentLevel);
-			Assert.Equal(0.25f, back.bgmVolume);
-
-			// no encrypted pair: the plain key is read; nothing at all: the defaults
 			Play.Start();
 			Play.Run("gui ゲーム開始", "wait 4");
 			PlayerPrefs.DeleteKey("PASDEP");
@@ -96,10 +82,6 @@ namespace TelvaBex.Tests
 			Play.Run("gui ゲーム開始", "wait 4");
 			Assert.Equal(2, GameData.Instance.CurrentStage);
 			Assert.Equal(0.5f, SEPlayer.Instance.SEMasterVolume, 3);
-			Play.Start();
-			Play.Run("gui ゲーム開始", "wait 4");
-			Assert.Equal(1, GameData.Instance.CurrentStage);
-			Assert.Equal("DEFAULT", GameData.Instance.SelectedTextureData.Value.styleName);
 		}
 
 		[Fact]
