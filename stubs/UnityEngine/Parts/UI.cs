@@ -29,7 +29,7 @@ namespace UnityEngine.UI
 		[SerializeField] float m_FillAmount = 1f;
 		[SerializeField] Sprite m_Sprite;
 
-		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+		public Sprite sprite { set => m_Sprite = value; }
 		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 	}
 
@@ -37,7 +37,7 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] Texture m_Texture;
 
-		public Texture texture { get => m_Texture; set => m_Texture = value; }
+		public Texture texture { set => m_Texture = value; }
 	}
 
 	public class Text : MaskableGraphic
