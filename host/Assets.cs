@@ -339,7 +339,7 @@ namespace TelvaBex.Host
 				ChallengeStars.list.Add(row);
 			}
 			SurvivalStars = Build.Asset<SurvivalModeStarAchieveDataList>("SurvivalModeStarAchieveDataList");
-			int[,] survival = { { 300, 600, 1000 }, { 300, 700, 1500 }, { 1000, 2500, 3800 } };
+			int[,] survival = { { 300, 600 }, { 300, 700 }, { 1000, 2500 } };
 			for (int i = 0; i < 3; i++)
 			{
 				var row = Build.Asset<SurvivalModeStarAchieveData>("SurvivalStar_" + (ChallengeLevel)i);
@@ -347,7 +347,6 @@ namespace TelvaBex.Host
 				row.level = (ChallengeLevel)i;
 				row.firstClearBorder = survival[i, 0];
 				row.secondClearBorder = survival[i, 1];
-				row.completeClearBorder = survival[i, 2];
 				SurvivalStars.list.Add(row);
 			}
 

@@ -34,17 +34,18 @@ namespace TelvaBex.Host
 				switch (words[0])
 				{
 					case "": break;
-					case "frames": Engine.Frames(int.Parse(arg)); break;
-					case "wait": Engine.Frames((int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * 60f)); break;
+					case "frames" when int.TryParse(arg, out int frames): Engine.Frames(frames); break;
+					case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds): Engine.Frames((int)Math.Round(seconds * 60f)); break;
 					case "gui": Engine.PressGui(arg); Engine.Frame(); break;
 					case "click": Click(arg); break;
 					case "toggle": Toggle(arg); break;
 					case "slider": Slide(arg); break;
 					case "swipe": Swipe(arg); break;
 					case "flick": Flick(arg); break;
-					case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Frame(); break;
+					case "key" when Enum.TryParse(arg, true, out KeyCode key): Engine.PressKey(key); Engine.Frame(); break;
 					case "pause": Engine.ApplicationPause(arg == "on"); Engine.Frame(); break;
 					case "dump": Dump(); break;
+					case "frames": case "wait": case "key": Console.WriteLine("bad argument: " + command); break;
 					default: Console.WriteLine("unknown command: " + command); break;
 				}
 			}
@@ -96,7 +97,8 @@ namespace TelvaBex.Host
 			var (name, value) = NameAndRest(arg);
 			var slider = Find<Slider>(name, 1);
 			if (slider == null) Console.WriteLine("no slider: " + name);
-			else slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+			else if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number)) Console.WriteLine("bad argument: slider " + arg);
+			else slider.value = number;
 			Engine.Frame();
 		}
 

@@ -21,6 +21,8 @@ namespace TelvaBex.Host
 				if (line.Trim() == "quit") break;
 				HostGame.Run(line);
 			}
+			// 電話でアプリを離れるときと同じく、終える前に一時停止してセーブする
+			HostGame.Run("pause on");
 			return 0;
 		}
 	}

@@ -18,6 +18,7 @@ namespace TelvaBex
 		float masterVolume = 1f;
 		float volume = 1f;
 		Coroutine changeCoroutine;
+		bool isChanging;
 
 		/// <summary>
 		/// Multiplies every BGM's own volume.
@@ -44,7 +45,7 @@ namespace TelvaBex
 		public void Play(string fileName, float volume, float fade, float pitch, bool loop)
 		{
 			var clip = clips.FirstOrDefault(c => c != null && c.name == fileName);
-			if (clip == null || (changeCoroutine == null && audioSource.clip == clip && audioSource.isPlaying))
+			if (clip == null || (!isChanging && audioSource.clip == clip && audioSource.isPlaying))
 			{
 				return;
 			}
@@ -53,6 +54,7 @@ namespace TelvaBex
 			{
 				StopCoroutine(changeCoroutine);
 			}
+			isChanging = true;
 			changeCoroutine = StartCoroutine(ChangeBGM(clip, volume, fade, pitch, loop));
 		}
 
@@ -76,7 +78,7 @@ namespace TelvaBex
 			audioSource.loop = loop;
 			audioSource.volume = masterVolume * volume;
 			audioSource.Play();
-			changeCoroutine = null;
+			isChanging = false;
 		}
 	}
 }

@@ -118,6 +118,7 @@ namespace TelvaBex.Tests
 			var stars = Play.Run("click ArchieveStar", "dump");
 			Assert.Contains("RequirementText2: スコア 300 以上", stars);
 			Assert.Contains("RequirementText3: 最大コンボ 2 以上", stars);
+			Assert.DoesNotContain("RequirementText", Play.Run("click FrontPanel", "dump"));
 			var next = Play.Run("click NextButton", "wait 4", "dump");
 			Assert.Contains("scenes: Boot, Common, Game\n", next);
 			Assert.Contains("StageText: LEVEL 1  STAGE 2", next);

@@ -74,21 +74,26 @@ namespace TelvaBex.Tests
 			Title((1, 1));
 			Survival();
 			var order = Model.StageDataOrder.ToArray();
+			// 一つもクリアしないで諦めると星はない
+			Assert.Contains("ResultContents: 0\n0\n0", Play.Run("click PauseButton", "frames 1", "click RetryButton", "wait 8", "dump"));
+			var easy = ScoreDataHolder.Instance.GetHiScoreData(ChallengeLevel.EASY);
+			Assert.Equal(0, easy.Flagments);
+			Play.Run("click RetryButton", "frames 2");
+			Assert.Equal((0, 60, 0), (Model.StageIndex.Value, Model.RemainTime.Value, Model.Score.Value));
+			Assert.Equal(order, Model.StageDataOrder);
+
+			Play.Run("wait 4");
 			ClearStage();
 			ClearStage();
 			var result = ClearStage() + Play.Run("wait 4", "dump");
 			Assert.Contains("StageInfo: SURVIVAL\nEASY", result);
 			Assert.Contains("ResultContents: 1020\n1020\n3", result);
 			Assert.Contains("ResultSurvival EASY : 3", result);
-			var easy = ScoreDataHolder.Instance.GetHiScoreData(ChallengeLevel.EASY);
 			Assert.True(easy.IsAllFlagmentUnlocked());
 			// the cleared stage 1-1's star and the three survival stars
 			Assert.Equal(4, GameData.Instance.StarCount.Value);
 
-			Play.Run("click RetryButton", "frames 2");
-			Assert.Equal((0, 60, 0), (Model.StageIndex.Value, Model.RemainTime.Value, Model.Score.Value));
-			Assert.Equal(order, Model.StageDataOrder);
-			var weaker = Play.Run("wait 4", "click PauseButton", "frames 1", "click RetryButton", "wait 8", "dump");
+			var weaker = Play.Run("click RetryButton", "wait 4", "click PauseButton", "frames 1", "click RetryButton", "wait 8", "dump");
 			Assert.Contains("ResultContents: 0\n1020\n0", weaker);
 			Assert.Equal(7, easy.Flagments);
 			Play.Run("click SelectButton", "wait 4");
@@ -247,12 +252,11 @@ namespace TelvaBex.Tests
 		[Fact]
 		public void VolumeSlidersSetTheSoundAndAreKept()
 		{
-			Title();
-			Play.Run("slider BgmSlider 0.3");
+			// 入力の終わりでアプリを離れ、一時停止でセーブされる
+			Play.Start();
+			Assert.Contains("Audio: one shot se004", Play.Main("gui ゲーム開始\nwait 4\nslider BgmSlider 0.3\nslider SeSlider 0.5\n"));
 			Assert.Equal(0.3f, BGMPlayer.Instance.MasterVolume, 3);
-			Assert.Contains("Audio: one shot se004", Play.Run("slider SeSlider 0.5"));
 			Assert.Equal(0.5f, SEPlayer.Instance.SEMasterVolume, 3);
-			Play.Run("pause on");
 			Play.Restart();
 			Play.Run("gui ゲーム開始", "wait 4");
 			var sliders = Object.FindObjectsOfType<Slider>().ToDictionary(s => s.name, s => s.value);
@@ -268,7 +272,8 @@ namespace TelvaBex.Tests
 			Assert.Equal("scenes: Boot, Common, Title, StyleSetting", Scenes);
 			Play.Run("click BackButton", "frames 1");
 			Assert.Equal("scenes: Boot, Common, Title", Scenes);
-			Play.Run("click ScoreButton", "wait 3", "click BackButton", "wait 3");
+			// タイトルに戻っても流れている曲は続く
+			Assert.DoesNotContain("stop bgm001", Play.Run("click ScoreButton", "wait 3", "click BackButton", "wait 3"));
 			Assert.Equal("scenes: Boot, Common, Title", Scenes);
 
 			Play.Run("click SurvivalButton", "wait 3");

@@ -33,6 +33,15 @@ namespace TelvaBex.Tests
 			return Capture(() => HostGame.Run(cmds));
 		}
 
+		/// <summary>
+		/// The start program itself, reading its commands from input, in the data folder of the last start.
+		/// </summary>
+		public static string Main(string input)
+		{
+			Console.SetIn(new StringReader(input));
+			return Capture(() => Program.Main(new[] { "--data", DataDir }));
+		}
+
 		static string Capture(Action action)
 		{
 			var console = Console.Out;

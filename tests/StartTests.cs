@@ -25,6 +25,7 @@ namespace TelvaBex.Tests
 			Assert.Contains("scenes: Boot, Common, Title", title);
 			Assert.Contains("[button] ChallengeButton", title);
 			Assert.Contains("Audio: play bgm001", title);
+			Assert.Equal(3, Play.Run("key Escape", "frames x", "wait x").Split("bad argument").Length - 1);
 			Assert.DoesNotContain("[gui button] ゲーム開始", title);
 			Assert.Equal(0f, TransitionScreen.Instance.fadeAlpha);
 

@@ -156,10 +156,8 @@ namespace TelvaBex.Host
 			Build.Button("NextButton", r);
 			Build.Button("ArchieveStar", r);
 
-			// 星の条件 (ArchieveStar で開く)
-			var requirement = Build.Obj("StarRequirement", r);
-			Widgets.StarRequirements(requirement.transform);
-			requirement.SetActive(false);
+			// 星の条件 (ArchieveStar で開き、押すと閉じる)
+			var (requirement, _) = Widgets.Requirements(r);
 
 			view.Set("resultProc", view.gameObject.AddComponent<GameResultProc>())
 				.Set("topScene", Assets.ChallengeSelectScenes)

@@ -129,11 +129,12 @@ namespace TelvaBex.KataKoto
 
             var starData = SingletonMonoBehaviour<ScoreDataHolder>.Instance.SurvivalStarAchieveData.GetAchieveData(level);
 
-            // Stars are judged against the stored best score, so a star once earned stays earned
-            // even after a weaker run.
+            // Stars are judged against the stored best score and stage, so a star once earned
+            // stays earned even after a weaker run.
             hiScoreData.SetFlagment(SurvivalAchievementOrder.ClearFirstBorder, hiScoreData.HiScore >= starData.firstClearBorder);
             hiScoreData.SetFlagment(SurvivalAchievementOrder.ClearSecondBorder, hiScoreData.HiScore >= starData.secondClearBorder);
-            hiScoreData.SetFlagment(SurvivalAchievementOrder.ClearAll, hiScoreData.HiScore >= starData.completeClearBorder);
+            int stageCount = SingletonMonoBehaviour<StageDataHolder>.Instance.GetStageData(level).stageCount;
+            hiScoreData.SetFlagment(SurvivalAchievementOrder.ClearAll, hiScoreData.ClearStage >= stageCount);
 
             // The total is recounted after the flags are set so the gauge animation can run from
             // the old count to the new one.
