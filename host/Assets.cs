@@ -239,9 +239,7 @@ namespace TelvaBex.Host
 		{
 			// 2-1 のワープ: (x1, z3) から (x0, z1) へ
 			var gimmicks = Stage("Stage2-1", "rbgypo", 0, 0, "ySy", "p#T", "#yb", "#W#");
-			var warp = gimmicks.stageData.CreateWarpData(1, 3);
-			warp.from.Set(1, 3);
-			warp.to.Set(0, 1);
+			gimmicks.stageData.CreateWarpData(1, 3).to.Set(0, 1);
 			Levels = new[]
 			{
 				Level(1,

@@ -84,8 +84,9 @@ namespace TelvaBex {
             }
             else
             {
-                // While an ad is running, the change is dropped, not queued.
-                if (SingletonMonoBehaviour<AdfurikunUtility>.Instance.IsOnProc)
+                // While an ad is running, the change is dropped, not queued; without the ad
+                // service the scene changes.
+                if (!SingletonMonoBehaviour<AdfurikunUtility>.IsNullInstance && SingletonMonoBehaviour<AdfurikunUtility>.Instance.IsOnProc)
                 {
                     return;
                 }

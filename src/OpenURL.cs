@@ -44,8 +44,11 @@ namespace TelvaBex
         public void Run(){
 			string url = string.Empty;
 
-			// An empty Android name leaves url as the empty string.
-			if(urlNameForAndroid.Length > 0 ){
+			if(Application.platform == RuntimePlatform.IPhonePlayer){
+				url = urlNameForIOS;
+			}
+			// Elsewhere an empty Android name leaves url as the empty string.
+			else if(urlNameForAndroid.Length > 0 ){
 				url = urlNameForAndroid;
 			}
 			Application.OpenURL(url);

@@ -30,6 +30,7 @@ namespace TelvaBex
         /// </summary>
         public bool finished { get; private set; }
         bool playAnimation;
+        Coroutine fadeCoroutine;
         public FadeMode fadeMode { get; set; }
         public void SetColor(Color color)
         {
@@ -67,7 +68,12 @@ namespace TelvaBex
                 image.gameObject.SetActive(true);
             }
 
-            StartCoroutine(FadeInternal(fadeMode, targetAlpha, fadeDuration, finishedCallback));
+            // A fade still running is stopped, so only the new one moves the alpha and ends.
+            if (fadeCoroutine != null)
+            {
+                StopCoroutine(fadeCoroutine);
+            }
+            fadeCoroutine = StartCoroutine(FadeInternal(fadeMode, targetAlpha, fadeDuration, finishedCallback));
         }
 
         public virtual IEnumerator FadeInternal(FadeMode fadeMode, float targetAlpha, float fadeDuration, Action finishedCallback)

@@ -258,6 +258,8 @@ namespace TelvaBex.Tests
 			Game(2, 3);
 			Assert.Contains("<HARD>", Play.Run("key C", "wait 5", "dump"));
 			Assert.Equal((2, 3), (GameData.Instance.CurrentLevel, GameData.Instance.CurrentStage));
+			// a later level is past the progress whatever its stage number
+			Assert.True(GameData.Instance.IsLatestStage(3, 1) && !GameData.Instance.IsLatestStage(1, 3));
 			Assert.Contains("StageText: LEVEL 1  STAGE 1", Play.Run("click OKButton", "wait 1", "click NextButton", "wait 4", "dump"));
 		}
 	}

@@ -261,12 +261,12 @@ namespace TelvaBex.Tests
 			Assert.Same(blue, contents[1, 0]);
 			Assert.Same(blue, contents[0, 0]);
 
-			// CreateWarpData: a new entry until one starts at that cell, then that one
+			// CreateWarpData: a new entry starting at that cell, then that one again
 			var stage = ScriptableObject.CreateInstance<StageData>();
 			var warp = stage.CreateWarpData(1, 3);
-			Assert.NotSame(warp, stage.CreateWarpData(1, 3));
-			warp.from.Set(1, 3);
 			Assert.Same(warp, stage.CreateWarpData(1, 3));
+			Assert.Same(warp, stage.GetWarpData(1, 3));
+			Assert.NotSame(warp, stage.CreateWarpData(3, 1));
 			Assert.Equal(2, stage.warpLayer.Count);
 
 			// ComboTextData: nothing below the first tier, the next tier up to it, the last past all

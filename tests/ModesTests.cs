@@ -287,6 +287,12 @@ namespace TelvaBex.Tests
 			CustomSceneSequencer.Instance.StartChangeScene(Assets.ScoreScenes);
 			Play.Run("wait 4");
 			Assert.Equal("scenes: Boot, Common, SurvivalSelect", Scenes);
+			// 広告サービスがなくても遷移する
+			Object.Destroy(Object.FindObjectOfType<AdfurikunUtility>().gameObject);
+			Play.Run("frames 1");
+			CustomSceneSequencer.Instance.StartChangeScene(Assets.ScoreScenes);
+			Play.Run("wait 4");
+			Assert.Equal("scenes: Boot, Common, Score", Scenes);
 		}
 
 		[Fact]
@@ -307,7 +313,7 @@ namespace TelvaBex.Tests
 			Open("third");
 			Open("fourth");
 			DialogManager.Instance.DestroyAllDialog();
-			Play.Run("frames 1");
+			Assert.DoesNotContain("DialogBackButton", Play.Run("frames 1", "dump"));
 			Assert.Empty(Object.FindObjectsOfType<ModeUnclokedDialog>());
 			Assert.Equal(2, results.Count);
 		}

@@ -28,6 +28,14 @@ namespace TelvaBex.Tests
 			Assert.Equal(3, Play.Run("key Escape", "frames x", "wait x").Split("bad argument").Length - 1);
 			Assert.DoesNotContain("[gui button] ゲーム開始", title);
 			Assert.Equal(0f, TransitionScreen.Instance.fadeAlpha);
+			// a fade started during another takes over: the first one no longer ends it
+			TransitionScreen.Instance.StartFadeOut(1f);
+			Play.Run("wait 0.5");
+			TransitionScreen.Instance.StartFadeIn(1f);
+			Play.Run("wait 0.6");
+			Assert.False(TransitionScreen.Instance.finished);
+			Play.Run("wait 0.5");
+			Assert.True(TransitionScreen.Instance.finished);
 
 			// a scene list's button opens that scene instead of the title
 			Play.Start();

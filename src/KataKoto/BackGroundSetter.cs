@@ -44,10 +44,10 @@ namespace TelvaBex.KataKoto
             }).AddTo(this);
 
             var observable = gameModel.FeverModel.Mode.DistinctUntilChanged();
-            // Starts only when the fever background is hidden, so a repeated Fever signal does not
-            // restart the fade.
+            // Starts while the stage background shows, so fever coming back during the fade-out
+            // fades in again.
             observable.Where(value => value == GimmickModeModel.PlayMode.Fever)
-                .Where(_ => objFeverBG.activeInHierarchy == false)
+                .Where(_ => currentBG.gameObject.activeInHierarchy == true)
                 .Subscribe(_ =>
                 {
                     // A running fade is stopped first so two fades never fight over the alpha.
@@ -84,7 +84,7 @@ namespace TelvaBex.KataKoto
 
         void SetBackGround(int stageLevel)
         {
-            // The old instance is destroyed; a running fade could still hold its gameObject.
+            // The old instance is destroyed; a running fade hides the new one when it ends.
             if (currentBG != null)
             {
                 Destroy(currentBG.gameObject);
@@ -109,7 +109,6 @@ namespace TelvaBex.KataKoto
         IEnumerator FadeFeverBG(bool isFadeIn)
         {
             var fadeInObj = isFadeIn ? objFeverBG : currentBG.gameObject;
-            var fadeOutObj = isFadeIn ? currentBG.gameObject : objFeverBG;
 
             fadeInObj.SetActive(true);
 
@@ -127,7 +126,9 @@ namespace TelvaBex.KataKoto
                 yield return null;
             }
 
-            // Hidden only after the fade finishes, so both backgrounds draw during the crossfade.
+            // Hidden only after the fade finishes, so both backgrounds draw during the crossfade;
+            // read now, as a level change may have replaced the stage background.
+            var fadeOutObj = isFadeIn ? currentBG.gameObject : objFeverBG;
             fadeOutObj.gameObject.SetActive(false);
             yield break;
         }

@@ -78,9 +78,9 @@ namespace TelvaBex.KataKoto {
                 // 生きているDialogだったら破棄
                 prvot.DestroyDialog();
             }
-            // The loop has already emptied the stack, and the back button keeps its current active
-            // state.
+            // The loop has already emptied the stack, so the back button is hidden as well.
             dialogStack.Clear();
+            backButton.gameObject.SetActive(false);
         }
 
         /// <summary>

@@ -122,9 +122,9 @@ namespace TelvaBex.KataKoto
         /// </summary>
         public bool IsLatestStage(int level, int stage)
         {
-            // Both values must be at or past the current ones. With current 2-3, (2,3) and (3,5)
-            // count, but (3,1) does not.
-            return level >= CurrentLevel && stage >= CurrentStage;
+            // A later level counts whatever its stage; the same level needs the stage at or past the
+            // current one. With current 2-3, (2,3), (3,5) and (3,1) count, but (2,2) does not.
+            return level > CurrentLevel || (level == CurrentLevel && stage >= CurrentStage);
         }
 
         public void LoadData()

@@ -153,10 +153,11 @@ namespace TelvaBex.KataKoto
 
             var gaugeFlash = view.GetUI<Image>("GaugeFlash");
             // A single endless yoyo fade is built once and then restarted or paused as the mode
-            // changes, rather than being recreated.
+            // changes, rather than being recreated; it is killed with this presenter.
             var fadeSeq = DOTween.Sequence()
                     .SetLoops(-1, LoopType.Yoyo)
                     .Append(gaugeFlash.DOFade(1,1f));
+            Disposable.Create(() => fadeSeq.Kill()).AddTo(this);
             wanpakuModel.Mode.DistinctUntilChanged().Subscribe(mode => 
                 {
                     switch(mode)

@@ -51,6 +51,12 @@ namespace TelvaBex.KataKoto
                 baseSpread,
                 duration)
                 .SetLoops(-1, LoopType.Yoyo);
+            // The endless tweens are killed with this controller.
+            Disposable.Create(() =>
+            {
+                tweenIntensity.Kill();
+                tweenSpread.Kill();
+            }).AddTo(this);
 
             // モード毎に挙動を設定する
             // フィーバー

@@ -56,8 +56,9 @@ namespace TelvaBex.KataKoto
             var data = GetWarpData(row, column);
             if (data == null)
             {
-                // The new entry is added without setting its from coordinate.
+                // The new entry starts at the given cell, so the next lookup finds it.
                 data = new WarpGimmickData();
+                data.from.Set(row, column);
                 warpLayer.Add(data);
             }
 

@@ -18,6 +18,8 @@ namespace TelvaBex.KataKoto
 
         private Graphic graphic = default;
 
+        private Tweener tweener = default;
+
         private void Awake()
         {
             graphic = GetComponent<Graphic>();
@@ -28,13 +30,18 @@ namespace TelvaBex.KataKoto
 
         private void OnEnable()
         {
+            // The tween of an earlier enable is killed, so only one runs.
+            if (tweener != null)
+            {
+                tweener.Kill();
+            }
             var color = graphic.color;
             color.a = from;
             graphic.color = color;
 
             // With the default loopCount of -1 the tween loops forever and OnComplete never runs;
             // with a finite count the object turns itself off at the end.
-            DOTween.ToAlpha(
+            tweener = DOTween.ToAlpha(
                         () => graphic.color,
                         value => graphic.color = value,
                         to,

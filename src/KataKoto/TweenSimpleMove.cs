@@ -15,17 +15,24 @@ namespace TelvaBex.KataKoto
         [SerializeField] private Vector3 to = Vector3.zero;
         private Vector3 from = default;
 
+        private Tweener tweener = default;
+
         private void Awake()
         {
             // The start point is captured once so each enable restarts the move from the same
-            // place; a new tween is added on every enable.
+            // place.
             from = transform.localPosition;
         }
 
         private void OnEnable()
         {
+            // The tween of an earlier enable is killed, so only one runs.
+            if (tweener != null)
+            {
+                tweener.Kill();
+            }
             transform.localPosition = from;
-            transform.DOLocalMove(to, duration).SetEase(easeType).SetLoops(loopCount, loopType);
+            tweener = transform.DOLocalMove(to, duration).SetEase(easeType).SetLoops(loopCount, loopType);
         }
     }
 }

@@ -31,6 +31,11 @@ namespace TelvaBex.KataKoto
                 return;
             }
 
+            // The tween of an earlier enable is killed, so only one runs.
+            if (tweener != null)
+            {
+                tweener.Kill();
+            }
             transform.localRotation = Quaternion.Euler(from);
             // FastBeyond360 allows targets past 360 degrees, so a full turn runs instead of being
             // cut short.

@@ -15,6 +15,8 @@ namespace TelvaBex.KataKoto
         [SerializeField] private Vector3 to = Vector3.zero;
         private Vector3 from = default;
 
+        private Tweener tweener = default;
+
         private void Awake()
         {
             // Scale resets to the authored value on each enable before the tween starts.
@@ -23,8 +25,13 @@ namespace TelvaBex.KataKoto
 
         private void OnEnable()
         {
+            // The tween of an earlier enable is killed, so only one runs.
+            if (tweener != null)
+            {
+                tweener.Kill();
+            }
             transform.localScale = from;
-            transform.DOScale(to, duration).SetEase(easeType).SetLoops(loopCount, loopType);
+            tweener = transform.DOScale(to, duration).SetEase(easeType).SetLoops(loopCount, loopType);
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening; no package here): tweens and sequences advanced every frame by the
 // UniRx stand-in's hidden dispatcher with scaled delta time. A tween plays from the next frame unless
-// paused, ends exactly on its end value, then calls OnComplete; a tween whose target was destroyed
-// stops (DOTween's safe mode).
+// paused, ends exactly on its end value, then calls OnComplete; a tween killed, or whose target was
+// destroyed (DOTween's safe mode), stops.
 using System;
 using System.Collections.Generic;
 using UniRx;
@@ -110,6 +110,8 @@ namespace DG.Tweening
 		}
 
 		public void Pause() => playing = false;
+
+		public void Kill() => killed = true;
 
 		public void Restart()
 		{

@@ -119,6 +119,11 @@ namespace UniRx
 		}
 	}
 
+	public static class Disposable
+	{
+		public static IDisposable Create(Action dispose) => new Disp(dispose);
+	}
+
 	internal sealed class Disp : IDisposable
 	{
 		readonly Action action;
