@@ -36,14 +36,16 @@ namespace TelvaBex
             string filePath = Path.Combine(Application.persistentDataPath, fileName);
             ScreenCapture.CaptureScreenshot(fileName);
             // The capture is written after the frame ends, so the code polls once per frame until
-            // the file exists.
-            while (!File.Exists(filePath))
+            // the file exists, and gives up after five seconds if it never appears there.
+            float giveUpTime = Time.realtimeSinceStartup + 5f;
+            while (!File.Exists(filePath) && Time.realtimeSinceStartup < giveUpTime)
                 yield return null;
 
             //送信文章
             string sendMsg = "#ポプテピピック " + "http://www.studio.example/game";
 
-            SocialWorker.CreateChooser(sendMsg, filePath, null);
+            if (File.Exists(filePath))
+                SocialWorker.CreateChooser(sendMsg, filePath, null);
             isRunning = false;
         }
     }

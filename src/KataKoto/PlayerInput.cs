@@ -57,9 +57,9 @@ namespace TelvaBex.KataKoto
                     var delta = currentPos - pressedPos;
 
                     var distanceCm = Vector2.Distance(currentPos, pressedPos);
-                    // Screen.dpi can be 0 on some devices, which makes the distance infinite so
-                    // every frame counts as a swipe.
-                    distanceCm /= Screen.dpi;
+                    // Screen.dpi can be 0 on some devices; 160 dpi, the Android baseline, is used
+                    // then so the distance stays finite.
+                    distanceCm /= Screen.dpi > 0 ? Screen.dpi : 160f;
                     distanceCm *= InchPerCm;
 
                     // Example at 326 dpi: a threshold of 0.5 cm is about 64 pixels. The origin
