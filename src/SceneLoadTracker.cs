@@ -128,8 +128,8 @@ namespace TelvaBex
 				return 0f;
 			} else {
 				float sum = 0f;
-				foreach (float progresse in progresses.Values) {
-					sum += progresse;
+				foreach (float progress in progresses.Values) {
+					sum += progress;
 				}
 				// Average over all registered scenes, e.g. 1, 0.5 and 0 give 0.5; scenes added by
 				// InitProgress count as 0 until updated.

@@ -219,7 +219,7 @@ namespace TelvaBex.Tests
 		public void StyleSettingChoosesAnUnlockedStyleForTheCubeAndPanels()
 		{
 			Title();
-			GameData.Instance.SetStartCount(3);
+			GameData.Instance.SetStarCount(3);
 			var list = Play.Run("click StyleButton", "frames 1", "dump");
 			foreach (var style in Assets.Styles.textureDataList)
 				Assert.Contains("StyleName: " + style.styleName, list);

@@ -96,11 +96,11 @@ namespace TelvaBex.KataKoto
         {
             // A product is negative when position and movement point opposite ways, meaning the
             // layer has not yet passed the centre in its travel direction.
-            float tmpX = layer.transform.localPosition.x * layer.MoveVec.x;
-            float tmpY = layer.transform.localPosition.y * layer.MoveVec.y;
+            float productX = layer.transform.localPosition.x * layer.MoveVec.x;
+            float productY = layer.transform.localPosition.y * layer.MoveVec.y;
 
             //！！背景画像には右と上にスクロールする前提のものしかない
-            if (tmpX < 0f && tmpY < 0f)
+            if (productX < 0f && productY < 0f)
             {
                 return;
             }
@@ -111,14 +111,14 @@ namespace TelvaBex.KataKoto
             var layerSize = layer.LayerRenderer.sprite.bounds.size;
             var backSize = backRenderer.sprite.bounds.size;
 
-            float maxX = Mathf.Abs(layer.transform.localPosition.x);
+            float distanceX = Mathf.Abs(layer.transform.localPosition.x);
             // Example: back 10 wide and layer 12 wide gives checkX = 5 + 6 = 11.
             float checkX = backSize.x / 2f + layerSize.x / 2f;
 
-            float maxY = Mathf.Abs(layer.transform.localPosition.y);
+            float distanceY = Mathf.Abs(layer.transform.localPosition.y);
             float checkY = backSize.y / 2f + layerSize.y / 2f;
 
-            if (maxX > checkX + adjustRect.x || maxY > checkY + adjustRect.y)
+            if (distanceX > checkX + adjustRect.x || distanceY > checkY + adjustRect.y)
             {
                 // The restart point is on the opposite side to the travel direction, so a layer
                 // moving right re-enters from the left.

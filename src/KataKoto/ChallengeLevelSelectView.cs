@@ -50,7 +50,7 @@ namespace TelvaBex.KataKoto
             // Wraps over unlocked levels only (1..selectableLevel), so locked levels are never
             // shown.
             currentIndex = (currentIndex + sign + selectableLevel) % selectableLevel;
-            var data = SingletonMonoBehaviour<StageDataHolder>.Instance.StageLelevDataArray[currentIndex];
+            var data = SingletonMonoBehaviour<StageDataHolder>.Instance.StageLevelDataArray[currentIndex];
             // Levels below the newest unlocked one show all stages; the newest shows stages up to
             // selectableStage.
             int stageCount = data.level != selectableLevel ? data.stageDataArray.Length : selectableStage;
@@ -93,7 +93,7 @@ namespace TelvaBex.KataKoto
             selectableLevel = currentLevel;
             selectableStage = currentStage;
 
-            var contentsData = SingletonMonoBehaviour<StageDataHolder>.Instance.StageLelevDataArray[currentIndex];
+            var contentsData = SingletonMonoBehaviour<StageDataHolder>.Instance.StageLevelDataArray[currentIndex];
             int index = movePageView.CurrentIndex;
             viewList[index].SetData(contentsData, currentStage);
 

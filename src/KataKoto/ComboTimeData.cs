@@ -42,8 +42,8 @@ namespace TelvaBex.KataKoto
             {
                 // With the defaults, combos 65, 70 and 75 each add 10 and all others add 0. A
                 // limitComboInterval of 0 throws.
-                bool is_interval = combo % limitComboInterval == 0;
-                return is_interval ? limitComboAdditionalTime : 0;
+                bool isInterval = combo % limitComboInterval == 0;
+                return isInterval ? limitComboAdditionalTime : 0;
             }
 
             // Only exact matches give time, so combos between table entries add 0.

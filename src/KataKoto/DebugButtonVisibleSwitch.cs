@@ -21,8 +21,8 @@ namespace TelvaBex.KataKoto
             if (GUI.Button(buttonRect, "Debug"))
             {
                 var instance = SingletonMonoBehaviour<IMGUIWindowOwner>.Instance;
-                bool is_visible = instance.IsVisibleWindows;
-                instance.IsVisibleWindows = !is_visible;
+                bool isVisible = instance.IsVisibleWindows;
+                instance.IsVisibleWindows = !isVisible;
             }
         }
     }

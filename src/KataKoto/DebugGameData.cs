@@ -118,7 +118,7 @@ namespace TelvaBex.KataKoto
 
             // スタート数
             int starCount = SingletonMonoBehaviour<ScoreDataHolder>.Instance.GetTotalStarCount();
-            SingletonMonoBehaviour<GameData>.Instance.SetStartCount(starCount);
+            SingletonMonoBehaviour<GameData>.Instance.SetStarCount(starCount);
         }
 
         void CompleteSurvivalMode()
@@ -134,7 +134,7 @@ namespace TelvaBex.KataKoto
 
             // Recomputed after unlocking, so the stored star count matches the new flags.
             int starCount = SingletonMonoBehaviour<ScoreDataHolder>.Instance.GetTotalStarCount();
-            SingletonMonoBehaviour<GameData>.Instance.SetStartCount(starCount);
+            SingletonMonoBehaviour<GameData>.Instance.SetStarCount(starCount);
         }
     }
 }

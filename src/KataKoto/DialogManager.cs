@@ -42,10 +42,10 @@ namespace TelvaBex.KataKoto {
             // Clicks from a dialog that is not on top are ignored, so a covered dialog cannot
             // close itself.
             if (IsActiveDialog(setter)) {
-                // スタックからPrvot
-                var prvotSetter = dialogStack.Pop();
+                // スタックからPop
+                var poppedSetter = dialogStack.Pop();
                 // 生きているDialogだったら破棄
-                prvotSetter.DestroyDialog();
+                poppedSetter.DestroyDialog();
                 // 有効なDialogがない状態だったらcancelButtonを無効化
                 if (dialogStack.Count <= 0) {
                     // The back button is hidden once the last dialog closes.
@@ -73,10 +73,10 @@ namespace TelvaBex.KataKoto {
         public void DestroyAllDialog() {
             // Unlike the back button, this fires no callbacks.
             while (dialogStack.Count > 0) {
-                // スタックからPrvot
-                var prvot = dialogStack.Pop();
+                // スタックからPop
+                var popped = dialogStack.Pop();
                 // 生きているDialogだったら破棄
-                prvot.DestroyDialog();
+                popped.DestroyDialog();
             }
             // The loop has already emptied the stack, so the back button is hidden as well.
             dialogStack.Clear();

@@ -112,7 +112,7 @@ namespace TelvaBex.KataKoto
             selectedTextureData.Value = data;
         }
 
-        public void SetStartCount(int value)
+        public void SetStarCount(int value)
         {
             starCount.Value = value;
         }
@@ -146,7 +146,7 @@ namespace TelvaBex.KataKoto
 
             // 星の取得数
             var starCount = ScoreDataHolder.Instance.GetTotalStarCount();
-            SetStartCount(starCount);
+            SetStarCount(starCount);
 
             // Volumes are applied to the player singletons, so those must exist before this runs.
             SEPlayer.Instance.SEMasterVolume = saveData.seVolume;

@@ -110,7 +110,7 @@ namespace TelvaBex.KataKoto
 			.AddTo(this);
 
 			// プレイヤーの移動方向が設定され、移動できるなら移動する
-			IObservable<Vector3> step2Target = playerInput.Direction
+			IObservable<Vector3> moveDirection = playerInput.Direction
 				.Where((_) => gameModel.State.Value == GameState.Play)
 				.Where((direction) => direction != Vector3.zero)
 				.Select((direction) =>
@@ -125,7 +125,7 @@ namespace TelvaBex.KataKoto
 					return direction;
 				});
 
-			step2Target
+			moveDirection
 				.Where((_) => player.IsMoving.Value == false)
 				.Where((direction) => stage.IsMovablePanel(player.transform.position, direction))
 				.Subscribe((direction) =>

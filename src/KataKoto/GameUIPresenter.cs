@@ -42,11 +42,11 @@ namespace TelvaBex.KataKoto
             if (activeTime)
             {
                 var timeText = view.GetUI<TMP_Text>("TimeText");
-                gameModel.RemainTime.DistinctUntilChanged().Subscribe(rowSec =>
+                gameModel.RemainTime.DistinctUntilChanged().Subscribe(remainSec =>
                     {
                         // Zero-pads to three digits, so 7 shows as "007"; values of 1000 or more
                         // just widen the text.
-                        timeText.text = string.Format("{0:d3}", rowSec);
+                        timeText.text = string.Format("{0:d3}", remainSec);
                     }).AddTo(this);
             }
 
@@ -176,9 +176,9 @@ namespace TelvaBex.KataKoto
                         // Pausing leaves the flash at whatever alpha it had reached, so alpha is
                         // reset to 0 before hiding.
                         fadeSeq.Pause();
-                        var color2 = gaugeFlash.color;
-                        color2.a = 0f;
-                        gaugeFlash.color = color2;
+                        var flashColor = gaugeFlash.color;
+                        flashColor.a = 0f;
+                        gaugeFlash.color = flashColor;
                         gaugeFlash.gameObject.SetActive(false);
                         break;
                     }

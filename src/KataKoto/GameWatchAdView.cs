@@ -56,8 +56,8 @@ namespace TelvaBex.KataKoto
                     // ads just resume.
                     if (adResult == AdfurikunUtility.AdResult.Finished)
                     {
-                        var patrolGimmickData = panelDataList.GetRandom();
-                        GimmickModeProc.ForceFeverMode(patrolGimmickData, gameModel.FeverModel);
+                        var panelData = panelDataList.GetRandom();
+                        GimmickModeProc.ForceFeverMode(panelData, gameModel.FeverModel);
                     }
 
                     isOnAdClosed = false;

@@ -128,9 +128,9 @@ namespace TelvaBex.KataKoto
         private void WarpProc(Player player, Transform camera, WarpGimmickData warpData, Vector3 warpRotateValue)
         {
             // ワープ前後の位置を考慮して移動する
-            var dest = warpData.to - warpData.from;
+            var offset = warpData.to - warpData.from;
             // The grid offset is converted to local units, with rows mapped to x and columns to z.
-            var move = new Vector3(dest.row * Panel.Length, 0, dest.column * Panel.Length);
+            var move = new Vector3(offset.row * Panel.Length, 0, offset.column * Panel.Length);
             var seq = DOTween.Sequence();
             seq.OnPlay(() => 
                 {
@@ -141,8 +141,8 @@ namespace TelvaBex.KataKoto
             seq.Append(player.transform.DOLocalRotate(warpRotateValue, 0.5f, RotateMode.FastBeyond360));
             seq.Join(player.transform.DOScale(Vector3.zero, 0.5f));
             var localPos = player.transform.localPosition;
-            var dest2 = localPos + move;
-            seq.Append(player.transform.DOLocalMove(dest2, 0.5f)).AppendCallback(() => 
+            var destination = localPos + move;
+            seq.Append(player.transform.DOLocalMove(destination, 0.5f)).AppendCallback(() => 
                 {
                     SingletonMonoBehaviour<SEPlayer>.Instance.PlayOneShot("se022");
                 });

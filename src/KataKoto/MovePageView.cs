@@ -54,9 +54,9 @@ namespace TelvaBex.KataKoto
             float posX = 0;
             for (int i = 0; i < contents.Length; i++)
             {
-                var localAnPosition = contents[i].localPosition;
-                localAnPosition.x = posX;
-                contents[i].localPosition = localAnPosition;
+                var localPosition = contents[i].localPosition;
+                localPosition.x = posX;
+                contents[i].localPosition = localPosition;
                 posX += contents[i].sizeDelta.x;
             }
         }
@@ -78,13 +78,13 @@ namespace TelvaBex.KataKoto
             var seq = DOTween.Sequence();
             // The incoming page starts one page width away on the side opposite to sign, and the
             // outgoing page leaves toward sign, using the incoming page's width for both.
-            var dir1 = new Vector3(sign * -contents[current].sizeDelta.x, 0, 0);
-            contents[current].localPosition = dir1;
+            var startPos = new Vector3(sign * -contents[current].sizeDelta.x, 0, 0);
+            contents[current].localPosition = startPos;
             seq.Append(contents[current].DOLocalMove(Vector3.zero, moveDuration))
                 .SetEase(easeType);
 
-            var dir2 = new Vector3(sign * contents[current].sizeDelta.x, 0, 0);
-            seq.Join(contents[last].DOLocalMove(dir2, moveDuration))
+            var endPos = new Vector3(sign * contents[current].sizeDelta.x, 0, 0);
+            seq.Join(contents[last].DOLocalMove(endPos, moveDuration))
                 .SetEase(easeType);
 
             seq.OnComplete(() =>

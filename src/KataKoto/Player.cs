@@ -255,12 +255,12 @@ namespace TelvaBex.KataKoto
         {
             // Any face whose centre is more than a quarter panel below the cube centre counts as
             // the bottom. Only the bottom face sits at -0.5; side faces sit at 0.
-            var threshould = pivotCenter.position.y - Panel.HalfLength / 2;
+            var threshold = pivotCenter.position.y - Panel.HalfLength / 2;
 
             Panel panel = null;
             foreach (var _panel in view.Panels)
             {
-                if (_panel.transform.position.y <= threshould)
+                if (_panel.transform.position.y <= threshold)
                 {
                     panel = _panel;
                     break;

@@ -10,10 +10,9 @@ namespace TelvaBex.KataKoto
     {
         static readonly string LogPrefix = "<PlayerInput> ";
         /// <summary>
-        /// This is actually centimetres per inch: pixels divided by dpi gives inches, and
-        /// multiplying by 2.54 gives cm.
+        /// Pixels divided by dpi gives inches, and multiplying by 2.54 gives cm.
         /// </summary>
-        static readonly float InchPerCm = 2.54f;
+        static readonly float CmPerInch = 2.54f;
 
         [SerializeField, HeaderAttribute("[Unit: cm]")]
         float swipeThreshold = 0.5f;
@@ -60,14 +59,14 @@ namespace TelvaBex.KataKoto
                     // Screen.dpi can be 0 on some devices; 160 dpi, the Android baseline, is used
                     // then so the distance stays finite.
                     distanceCm /= Screen.dpi > 0 ? Screen.dpi : 160f;
-                    distanceCm *= InchPerCm;
+                    distanceCm *= CmPerInch;
 
                     // Example at 326 dpi: a threshold of 0.5 cm is about 64 pixels. The origin
                     // then moves to the current position, so a long drag can produce several
                     // moves.
                     if (distanceCm >= swipeThreshold)
                     {
-                        var adj = RowVecToAdjustedDir(delta);
+                        var adj = RawVecToAdjustedDir(delta);
                         // 移動指示の変更はここだけ
                         direction.SetValueAndForceNotify(adj);
                         pressedPos = currentPos;
@@ -96,12 +95,12 @@ namespace TelvaBex.KataKoto
         /// give +x, up and left give +z, and so on, so each axis covers a diagonal quadrant rather
         /// than an axis-centred one.
         /// </summary>
-        Vector3 RowVecToAdjustedDir(Vector3 rowVec)
+        Vector3 RawVecToAdjustedDir(Vector3 rawVec)
         {
             // A zero vector gives Atan2(0,0) = 0, which maps to +x.
-            rowVec.Normalize();
+            rawVec.Normalize();
 
-            var dRot = Mathf.Atan2(rowVec.y, rowVec.x);
+            var dRot = Mathf.Atan2(rawVec.y, rawVec.x);
             var adjusted = Vector3.zero;
 
             if (-Mathf.PI <= dRot && dRot < -Mathf.PI / 2f)

@@ -74,7 +74,7 @@ namespace TelvaBex.KataKoto
                         var data = currentDataList[i];
                         if(data.unlockCount > prevStar && currentStar >= data.unlockCount)
                         {
-                            UnlockTextureAnimatin(contentsList[i]);
+                            UnlockTextureAnimation(contentsList[i]);
                         }
                     }
                     isAnimationCompleted = true;
@@ -95,7 +95,7 @@ namespace TelvaBex.KataKoto
             UpdateContents(currentStar);
         }
 
-        private void UnlockTextureAnimatin(RewardStyleContents contents)
+        private void UnlockTextureAnimation(RewardStyleContents contents)
         {
             // contentsList and currentDataList are added in step, so the same index finds the
             // matching data.

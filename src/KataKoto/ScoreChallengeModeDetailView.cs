@@ -39,7 +39,7 @@ namespace TelvaBex.KataKoto
             int level = GameData.Instance.SelectLevel;
             levelHeader.text = string.Format("LEVEL {0}", level);
 
-            StageLevelData[] array = StageDataHolder.Instance.StageLelevDataArray;
+            StageLevelData[] array = StageDataHolder.Instance.StageLevelDataArray;
 
             // An unknown level leaves the header as the only filled-in text.
             StageLevelData data = array.FirstOrDefault(levelData => levelData.level == level);

@@ -32,7 +32,7 @@ namespace TelvaBex.KataKoto
             int totalScore = ScoreDataHolder.Instance.GetChallengeTotalHiScore();
             totalScoreView.text = string.Format("{0}", totalScore);
 
-            StageLevelData[] array = StageDataHolder.Instance.StageLelevDataArray;
+            StageLevelData[] array = StageDataHolder.Instance.StageLevelDataArray;
             for (int i = 0; i < array.Length; i++)
             {
                 StageLevelData data = array[i];

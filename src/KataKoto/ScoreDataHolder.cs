@@ -198,7 +198,7 @@ namespace TelvaBex.KataKoto
         {
 
             // ステージレベルデータ配列の取得
-            var stageLevelDataArray = StageDataHolder.Instance.StageLelevDataArray;
+            var stageLevelDataArray = StageDataHolder.Instance.StageLevelDataArray;
 
             // 総ステージ数を計算
             int totalStageDataCount = 0;

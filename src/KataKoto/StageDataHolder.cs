@@ -14,7 +14,7 @@ namespace TelvaBex.KataKoto
 
         [SerializeField]
         StageLevelData[] stageLevelDataArray = default;
-        public StageLevelData[] StageLelevDataArray => stageLevelDataArray;
+        public StageLevelData[] StageLevelDataArray => stageLevelDataArray;
 
         [SerializeField]
         StageBindData stageBindData = default;
@@ -33,10 +33,10 @@ namespace TelvaBex.KataKoto
         /// </summary>
         public StageStructureData GetStageData(int level, int index)
         {
-            StageLevelData _levelData = Array.Find(stageLevelDataArray, data => data.level == level);
-            if (_levelData == null) return null;
+            StageLevelData levelData = Array.Find(stageLevelDataArray, data => data.level == level);
+            if (levelData == null) return null;
 
-            return _levelData.stageDataArray[index];
+            return levelData.stageDataArray[index];
         }
 
         /// <summary>

@@ -62,8 +62,8 @@ namespace TelvaBex.KataKoto
                 if (isAvailable == false) { continue; }
                 // selectableCount is how many stages from the start are playable; 3 unlocks
                 // indexes 0, 1 and 2.
-                bool isInteractile = i < selectableCount;
-                buttonList[i].SetInteractable(isInteractile);
+                bool isInteractable = i < selectableCount;
+                buttonList[i].SetInteractable(isInteractable);
                 // Copies the loop variable so each handler keeps its own index instead of sharing
                 // the last value of i.
                 int index = i;
@@ -77,7 +77,7 @@ namespace TelvaBex.KataKoto
                 // EvaluationUIを全解禁で初期化
                 buttonList[i].EvaluationView.SetAllUnlocked();
                 // クリア済み判定
-                if (isInteractile)
+                if (isInteractable)
                 {
                     // Saved scores use 1-based stage numbers, while the button index is 0-based.
                     int stageNo = i + 1;
@@ -105,7 +105,7 @@ namespace TelvaBex.KataKoto
                     buttonList[i].CompleteIcon.SetActive(false);
                 }
                 // サムネイルのパスをつくる
-                string format = isInteractile ? ColorThumbnailPathFormat : GrayThumbnailPathFormat;
+                string format = isInteractable ? ColorThumbnailPathFormat : GrayThumbnailPathFormat;
                 // Playable stages load "<name>_c" from the thumbnail folder, locked ones load
                 // "<name>"; a missing resource leaves the thumbnail sprite null.
                 string path = string.Format(format, ThumbnailDir, dataArray[i].name);

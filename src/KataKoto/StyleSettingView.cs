@@ -23,7 +23,7 @@ namespace TelvaBex.KataKoto
 
         private void Start()
         {
-            CreateContens();
+            CreateContents();
             backButton.OnClickAsObservable().Subscribe(_ =>
             {
                 // ユーザで選んだスタイルを送信
@@ -34,15 +34,15 @@ namespace TelvaBex.KataKoto
             }).AddTo(this);
         }
 
-        private void CreateContens()
+        private void CreateContents()
         {
             // All entries share the parent's ToggleGroup, so only one style can be selected at a
             // time.
             var toggleGroup = contentsParent.gameObject.GetComponent<ToggleGroup>();
-            var texturDatas = textureDataList.textureDataList;
-            for (int i = 0; i < texturDatas.Length; ++i)
+            var textureDatas = textureDataList.textureDataList;
+            for (int i = 0; i < textureDatas.Length; ++i)
             {
-                var tex = texturDatas[i];
+                var tex = textureDatas[i];
                 var go = Instantiate(prefab, contentsParent);
 
                 var styleSettingContents = go.GetComponent<StyleSettingContents>();

@@ -139,7 +139,7 @@ namespace TelvaBex.KataKoto
             // The total is recounted after the flags are set so the gauge animation can run from
             // the old count to the new one.
             int totalStar = SingletonMonoBehaviour<ScoreDataHolder>.Instance.GetTotalStarCount();
-            SingletonMonoBehaviour<GameData>.Instance.SetStartCount(totalStar);
+            SingletonMonoBehaviour<GameData>.Instance.SetStarCount(totalStar);
 
 
             var text = GetUI<TMP_Text>("ResultContents");
