@@ -113,7 +113,7 @@ namespace TelvaBex {
 		private void BeginDrawGUI(){
 			// get the size of screen of your device.
 			screenSize = new Vector2(
-				(float)Screen.width, (float)Screen.height );
+				Screen.width, Screen.height );
 			// calc. the scale of the screen of your device.
 			screenScale = isAdjustScale ?
 				new Vector2( screenSize.x / guiScreenSize.x,

@@ -41,10 +41,9 @@ namespace TelvaBex.KataKoto
         public void LerpAlpha(float t)
         {
             // t scales the authored alpha, so t = 0.5 with a base of 0.8 gives 0.4.
-            var a = baseColor.a * t;
-            var _color = LayerRenderer.color;
-            _color.a = a;
-            LayerRenderer.color = _color;
+            var color = LayerRenderer.color;
+            color.a = baseColor.a * t;
+            LayerRenderer.color = color;
         }
 
         private void Update()

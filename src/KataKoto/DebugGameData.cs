@@ -24,11 +24,9 @@ namespace TelvaBex.KataKoto
             // Without a window owner no window is registered, so the debug UI is absent.
             if (!owner) return;
 
-            Vector2 screenSize = owner.GuiScreenSize;
-
             //デバッグウィンドウの表示座標と大きさを決定
             Vector2 WindowSize = new Vector2(400, 600);
-            // The window sits at a fixed 400x600 rectangle at x 0, y 160; screenSize is not used.
+            // The window sits at a fixed 400x600 rectangle at x 0, y 160.
             Rect WindowRect = new Rect(
                 0,
                 160,

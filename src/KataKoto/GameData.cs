@@ -145,8 +145,7 @@ namespace TelvaBex.KataKoto
             SetTextureData(styleData);
 
             // 星の取得数
-            var starCount = ScoreDataHolder.Instance.GetTotalStarCount();
-            SetStarCount(starCount);
+            SetStarCount(ScoreDataHolder.Instance.GetTotalStarCount());
 
             // Volumes are applied to the player singletons, so those must exist before this runs.
             SEPlayer.Instance.SEMasterVolume = saveData.seVolume;

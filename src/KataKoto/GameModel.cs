@@ -69,8 +69,7 @@ namespace TelvaBex.KataKoto
 		{
 			// Caps only the upper end, so a value of 1200 is stored as 999; negative values pass
 			// through unchanged.
-			int v = Mathf.Min(RemainTimeMax, value);
-			remainTime.Value = v;
+			remainTime.Value = Mathf.Min(RemainTimeMax, value);
 		}
 
 		public void SetRemainPanels(int value)

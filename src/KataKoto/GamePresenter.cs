@@ -186,7 +186,7 @@ namespace TelvaBex.KataKoto
 				float div = 2f;
 				// Ticks every 0.5 s and subtracts 1 each tick while playing, so the clock runs at
 				// twice real time.
-				System.IDisposable disposable = Observable.Interval(System.TimeSpan.FromSeconds(interval / div))
+				Observable.Interval(System.TimeSpan.FromSeconds(interval / div))
 					.Where((_) => gameModel.State.Value == GameState.Play)
 					.Select((time) => gameModel.RemainTime.Value - interval)
 					.TakeWhile((time) => gameModel.RemainTime.Value >= 0)
@@ -195,12 +195,11 @@ namespace TelvaBex.KataKoto
 						if (time == 0) {
 							gameModel.SetGameState(GameState.End);
 						}
-					});
-				disposable.AddTo(disposables);
+					}).AddTo(disposables);
 			}
 
 			// プレイヤーが踏んでいるパネルに合わせてパネル取得情報を付け足す
-			System.IDisposable disposable2 = player.CurrentBottomPanel
+			player.CurrentBottomPanel
 				.Where((result) => result.Data != null)
 				.Subscribe((result) =>
 			{
@@ -239,11 +238,10 @@ namespace TelvaBex.KataKoto
 					SingletonMonoBehaviour<SEPlayer>.Instance.PlayOneShot(seFile);
 					comboEffect.CreateEffect(combo);
 				}
-			});
-			disposable2.AddTo(disposables);
+			}).AddTo(disposables);
 
 			// どちらでも残りパネル数は把握
-			System.IDisposable disposable3 = stage.RemainPanels
+			stage.RemainPanels
 				.DistinctUntilChanged()
 				.Subscribe((value) =>
 			{
@@ -253,8 +251,7 @@ namespace TelvaBex.KataKoto
 				if(value == 0) {
 					gameModel.SetGameState(GameState.End);
 				}
-			});
-			disposable3.AddTo(disposables);
+			}).AddTo(disposables);
 
 			// コンボ時間を減らす処理
 			this.UpdateAsObservable().Where((_) => gameModel.ComboTime.Value > 0)

@@ -188,7 +188,7 @@ namespace TelvaBex.KataKoto
             // empty at 0.
             wanpakuModel.LeftTime.Where(_ => wanpakuModel.Mode.Value == GimmickModeModel.PlayMode.Fever).Subscribe(value =>
                 {
-                    wanpakuGauge.fillAmount = ((float)value / GimmickModeModel.FeverEffectiveTime);
+                    wanpakuGauge.fillAmount = value / GimmickModeModel.FeverEffectiveTime;
                 }).AddTo(this);
 
             var stageText = view.GetUI<TMP_Text>("StageText");

@@ -28,8 +28,7 @@ namespace TelvaBex.KataKoto
                 {
                     foreach (var particle in particles)
                     {
-                        var isAlive = particle.IsAlive();
-                        if (isAlive)
+                        if (particle.IsAlive())
                             return true;
                     }
                     return false;

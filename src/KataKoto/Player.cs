@@ -190,7 +190,7 @@ namespace TelvaBex.KataKoto
             {
                 SetBottomPanel();
                 var effectPos = currentBottomPanel.Value.Position;
-                var ef = Instantiate(moveEffect, effectPos, Quaternion.identity);
+                Instantiate(moveEffect, effectPos, Quaternion.identity);
                 isMoving.Value = false;
             });
             sequence.Play();
@@ -244,7 +244,7 @@ namespace TelvaBex.KataKoto
                     // pose.
                     SetBottomPanel();
                     var effectPos = currentBottomPanel.Value.Position;
-                    var ef = Instantiate(moveEffect, effectPos, Quaternion.identity);
+                    Instantiate(moveEffect, effectPos, Quaternion.identity);
                     isMoving.Value = false;
 
                     OnMoveFinished();

@@ -148,8 +148,7 @@ namespace TelvaBex.KataKoto
             // next window exists.
             endStar = endPoint >= availableList.Length ? availableList.Last().unlockCount : availableList[endPoint].unlockCount;
 
-            float fillAmount = Mathf.InverseLerp(startStar, endStar, starCount);
-            gauge.fillAmount = fillAmount;
+            gauge.fillAmount = Mathf.InverseLerp(startStar, endStar, starCount);
 
             float gaugeSize = gauge.rectTransform.sizeDelta.x;
             float startPosX = -(gaugeSize / 2f);

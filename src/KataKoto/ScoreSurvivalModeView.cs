@@ -60,13 +60,12 @@ namespace TelvaBex.KataKoto
 
             // The subscription is tied to this view rather than the row, so it is disposed when
             // the whole screen is destroyed.
-            var disposable = contents.DetailButton.OnClickAsObservable().Subscribe(_ =>
+            contents.DetailButton.OnClickAsObservable().Subscribe(_ =>
             {
                 frontPanel.SetActive(true);
                 requirementView.SetAchieveData(level);
                 soundPlayer.PlayEnterSE();
-            });
-            disposable.AddTo(this);
+            }).AddTo(this);
         }
     }
 }

@@ -145,17 +145,15 @@ namespace TelvaBex.KataKoto
             // assumes Panel.Length is 1; X maps to row and Z to column.
             var rowFloat = (result.Position.x - this.panelBasePosition.x);
             var columnFloat = (result.Position.z - this.panelBasePosition.z);
-            var pRow = Mathf.RoundToInt(rowFloat);
-            var pCol = Mathf.RoundToInt(columnFloat);
-            row = pRow;
-            column = pCol;
+            row = Mathf.RoundToInt(rowFloat);
+            column = Mathf.RoundToInt(columnFloat);
             // Row and column are set through the out parameters even when out of range, so callers
             // must check the returned panel for null.
-            if (0 <= pRow && pRow < this.rowPanels && 0 <= pCol && pCol < columnPanels)
+            if (0 <= row && row < this.rowPanels && 0 <= column && column < columnPanels)
             {
                 // Panels are stored row-major along X: index = row + rowPanels × column, so on a
                 // 5-wide grid row 2, column 3 is index 17.
-                var index = pRow + this.rowPanels * pCol;
+                var index = row + this.rowPanels * column;
                 return this.panels[index];
             }
 
