@@ -129,7 +129,7 @@ namespace TelvaBex.KataKoto
             // Hidden only after the fade finishes, so both backgrounds draw during the crossfade;
             // read now, as a level change may have replaced the stage background.
             var fadeOutObj = isFadeIn ? currentBG.gameObject : objFeverBG;
-            fadeOutObj.gameObject.SetActive(false);
+            fadeOutObj.SetActive(false);
             yield break;
         }
     }

@@ -309,8 +309,8 @@ namespace TelvaBex.KataKoto
 
             // Flag bits 1 and 2 are read here as score and combo, with bit 0 being the always-set
             // clear star.
-            bool isAchieveScore = FlagmentUtility.FlagmentUnlocked(flagments, 1);
-            bool isAchieveCombo = FlagmentUtility.FlagmentUnlocked(flagments, 2);
+            bool isAchieveScore = FlagmentUtility.FlagmentUnlocked(flagments, (int)ChallengeAchievementOrder.Score);
+            bool isAchieveCombo = FlagmentUtility.FlagmentUnlocked(flagments, (int)ChallengeAchievementOrder.Combo);
 
             if (isAchieveScore)
             {

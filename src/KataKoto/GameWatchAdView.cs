@@ -92,8 +92,8 @@ namespace TelvaBex.KataKoto
                     StartCoroutine(SingletonMonoBehaviour<AdfurikunUtility>.Instance.PlayRewardProc(callback));
                     soundPlayer.PlayEnterSE();
 
-                    int level = gameModel.StageLevel.Value;;
-                    int stage = gameModel.StageIndex.Value + 1;;
+                    int level = gameModel.StageLevel.Value;
+                    int stage = gameModel.StageIndex.Value + 1;
                     GameMode mode = gameModel.Mode;
 
                     AnalyticsTracker.SendPlayRewardAd(level, stage, mode);

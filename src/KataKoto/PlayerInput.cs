@@ -14,7 +14,7 @@ namespace TelvaBex.KataKoto
         /// </summary>
         static readonly float CmPerInch = 2.54f;
 
-        [SerializeField, HeaderAttribute("[Unit: cm]")]
+        [SerializeField, Header("[Unit: cm]")]
         float swipeThreshold = 0.5f;
 
         ReactiveProperty<Vector3> direction = new ReactiveProperty<Vector3>();

@@ -107,14 +107,14 @@ namespace TelvaBex.KataKoto
             element.header = "STYLE UNLOCKED!";
             element.contents = data.styleName;
             element.textureData = data;
-            element.callback = new System.Action<DialogElement.Result>((DialogElement.Result result) =>
+            element.callback = (DialogElement.Result result) =>
             {
                 if(result == DialogElement.Result.OK)
                 {
                     DialogManager.Instance.DestroyAllDialog();
                     CustomSceneSequencer.Instance.PushScene(StyleSettingSceneName);
                 }
-            });
+            };
 
             DialogManager.Instance.CreateDialog(unlockDialog, element);
         }

@@ -569,7 +569,7 @@ namespace TelvaBex.KataKoto
                 Gizmos.color = new Color(0f, 0f, 0.5f, 0.5f);
                 // The lines are offset by half a panel so they outline the cells instead of
                 // crossing their centres.
-                var startPos = new Vector3(-Panel.Length / 2f, 0f, -Panel.Length / 2f);
+                var startPos = new Vector3(-Panel.HalfLength, 0f, -Panel.HalfLength);
 
                 // グリッド線生成
                 // 縦線
