@@ -145,8 +145,8 @@ namespace TelvaBex.Host
 		static GameObject Effect(string name)
 		{
 			var effect = Build.Prefab(name);
-			var particles = effect.AddComponent<ParticleSystem>().main;
-			particles.duration = 0.5f;
+			var main = effect.AddComponent<ParticleSystem>().main;
+			main.duration = 0.5f;
 			effect.AddComponent<ParticleDestroyer>();
 			return effect;
 		}

@@ -166,10 +166,10 @@ namespace TelvaBex.Tests
 			Assert.True(Object.FindObjectOfType<MKGlowFree>().GlowIntensityInner > 0.5f);
 			Assert.NotNull(GameObject.Find("FeverBackGround(Clone)"));
 			// 輪ごとに塗り替え (ワイプのエフェクトが外へ広がる)
-			int wipes() => Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "WipeOutEffect(Clone)");
-			int ring0 = wipes();
+			int Wipes() => Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "WipeOutEffect(Clone)");
+			int ring0 = Wipes();
 			Play.Run("wait 0.2");
-			Assert.True(wipes() > ring0);
+			Assert.True(Wipes() > ring0);
 
 			// コンボは 3 秒で切れる
 			Play.Run("wait 3");

@@ -147,8 +147,8 @@ namespace TelvaBex.Tests
 			// combo effects: tinted in turn, removed once their particles die
 			var effect = Build.Prefab("Effect");
 			effect.AddComponent<SpriteRenderer>();
-			var particles = effect.AddComponent<ParticleSystem>().main;
-			particles.duration = 0.5f;
+			var main = effect.AddComponent<ParticleSystem>().main;
+			main.duration = 0.5f;
 			effect.AddComponent<ParticleDestroyer>();
 			var creator = Build.Add<ComboEffectCreator>("Combo").Set("effectPrefab", effect)
 				.Set("comboColors", new[] { Color.white, Color.yellow, Color.gray });
@@ -160,7 +160,7 @@ namespace TelvaBex.Tests
 			Play.Run("wait 0.3");
 			Assert.Empty(creator.transform.Cast<Transform>());
 
-			var doomed = Build.Button("Close", null, null);
+			var doomed = Build.Button("Close", null);
 			doomed.onClick.AddListener(doomed.gameObject.AddComponent<SelfDestroyer>().DestroySelf);
 			Play.Run("click Close");
 			Assert.True(doomed == null);

@@ -337,9 +337,9 @@ namespace TelvaBex.Tests
 			Title((1, 1), (1, 3));
 			Survival(2);
 			var order = Model.StageDataOrder.ToArray();
-			int random = Array.FindIndex(order, s => s.stageData == null);
-			for (int i = 0; i < random; i++) ClearStage();
-			Assert.Equal(random, Model.StageIndex.Value);
+			int randomIndex = Array.FindIndex(order, s => s.stageData == null);
+			for (int i = 0; i < randomIndex; i++) ClearStage();
+			Assert.Equal(randomIndex, Model.StageIndex.Value);
 			Assert.True(Model.RemainPanels.Value > 0);
 			var player = Object.FindObjectOfType<Player>().transform;
 			var start = player.position;

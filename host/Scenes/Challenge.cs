@@ -157,7 +157,7 @@ namespace TelvaBex.Host
 			Build.Button("ArchieveStar", r);
 
 			// 星の条件 (ArchieveStar で開き、押すと閉じる)
-			var (requirement, _) = Widgets.Requirements(r);
+			var (front, _) = Widgets.Requirements(r);
 
 			view.Set("resultProc", view.gameObject.AddComponent<GameResultProc>())
 				.Set("topScene", Assets.ChallengeSelectScenes)
@@ -166,7 +166,7 @@ namespace TelvaBex.Host
 				.Set("achieveIcon", Assets.StarOn)
 				.Set("rewardGauge", Widgets.RewardGauge(r))
 				.Set("unlockDialog", Assets.ModeDialog)
-				.Set("starRequirementView", requirement);
+				.Set("starRequirementView", front);
 		}
 	}
 }

@@ -43,8 +43,8 @@ namespace TelvaBex.Host
 		static void GameResultSurvival()
 		{
 			var root = Build.Obj("GameResultSurvival").transform;
-			var canvas = root.gameObject.AddComponent<CanvasGroup>();
-			canvas.alpha = 0f;
+			var group = root.gameObject.AddComponent<CanvasGroup>();
+			group.alpha = 0f;
 			Build.Tmp("StageInfo", root);
 			Build.Tmp("ResultContents", root);
 			Build.Button("RetryButton", root);
@@ -52,7 +52,7 @@ namespace TelvaBex.Host
 			root.gameObject.AddComponent<SurvivalResultView>()
 				.Set("resultProc", root.gameObject.AddComponent<GameResultProc>())
 				.Set("topScene", Assets.SurvivalSelectScenes)
-				.Set("canvasGroup", canvas)
+				.Set("canvasGroup", group)
 				.Set("starIcons", Widgets.ResultStars(root))
 				.Set("achieveIcon", Assets.StarOn)
 				.Set("rewardGauge", Widgets.RewardGauge(root));

@@ -9,7 +9,7 @@ namespace DG.Tweening
 	public static class DOTween
 	{
 		public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
-			Make(null, getter, setter, endValue, duration, L);
+			Make(null, getter, setter, endValue, duration, Lerp);
 
 		public static Tweener ToAlpha(Func<Color> getter, Action<Color> setter, float endValue, float duration) =>
 			Alpha(null, getter, setter, endValue, duration);
@@ -31,35 +31,35 @@ namespace DG.Tweening
 				return f =>
 				{
 					var c = get();
-					c.a = L(a, endValue, f);
+					c.a = Lerp(a, endValue, f);
 					set(c);
 				};
 			});
 
-		internal static float L(float a, float b, float f) => f >= 1 ? b : a + (b - a) * f;
+		internal static float Lerp(float a, float b, float f) => f >= 1 ? b : a + (b - a) * f;
 
-		internal static Vector3 L(Vector3 a, Vector3 b, float f) => new Vector3(L(a.x, b.x, f), L(a.y, b.y, f), L(a.z, b.z, f));
+		internal static Vector3 Lerp(Vector3 a, Vector3 b, float f) => new Vector3(Lerp(a.x, b.x, f), Lerp(a.y, b.y, f), Lerp(a.z, b.z, f));
 
-		internal static Color L(Color a, Color b, float f) => new Color(L(a.r, b.r, f), L(a.g, b.g, f), L(a.b, b.b, f), L(a.a, b.a, f));
+		internal static Color Lerp(Color a, Color b, float f) => new Color(Lerp(a.r, b.r, f), Lerp(a.g, b.g, f), Lerp(a.b, b.b, f), Lerp(a.a, b.a, f));
 	}
 
 	public static class ShortcutExtensions
 	{
 		public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration) =>
-			DOTween.Make(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, DOTween.L);
+			DOTween.Make(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, DOTween.Lerp);
 
 		public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration) => DOTween.Make(t, () => t.localPosition.y, y =>
 		{
 			var p = t.localPosition;
 			p.y = y;
 			t.localPosition = p;
-		}, endValue, duration, DOTween.L);
+		}, endValue, duration, DOTween.Lerp);
 
 		public static Tweener DOScale(this Transform t, float endValue, float duration) =>
 			t.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
 		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
-			DOTween.Make(t, () => t.localScale, v => t.localScale = v, endValue, duration, DOTween.L);
+			DOTween.Make(t, () => t.localScale, v => t.localScale = v, endValue, duration, DOTween.Lerp);
 
 		// Euler angles from the current ones to endValue; Fast takes the shortest way on each axis.
 		public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
@@ -67,7 +67,7 @@ namespace DG.Tweening
 			{
 				var a = t.localEulerAngles;
 				var e = mode == RotateMode.Fast ? new Vector3(a.x + Wrap(endValue.x - a.x), a.y + Wrap(endValue.y - a.y), a.z + Wrap(endValue.z - a.z)) : endValue;
-				return f => t.localEulerAngles = DOTween.L(a, e, f);
+				return f => t.localEulerAngles = DOTween.Lerp(a, e, f);
 			});
 
 		static float Wrap(float d)
@@ -80,12 +80,12 @@ namespace DG.Tweening
 			DOTween.Make(t, () => t.localRotation, q => t.localRotation = q, endValue, duration, (a, b, f) => f >= 1 ? b : Quaternion.Slerp(a, b, f));
 
 		public static Tweener DOColor(this Graphic g, Color endValue, float duration) =>
-			DOTween.Make(g, () => g.color, c => g.color = c, endValue, duration, DOTween.L);
+			DOTween.Make(g, () => g.color, c => g.color = c, endValue, duration, DOTween.Lerp);
 
 		public static Tweener DOFade(this Graphic g, float endValue, float duration) =>
 			DOTween.Alpha(g, () => g.color, c => g.color = c, endValue, duration);
 
 		public static Tweener DOFade(this CanvasGroup g, float endValue, float duration) =>
-			DOTween.Make(g, () => g.alpha, v => g.alpha = v, endValue, duration, DOTween.L);
+			DOTween.Make(g, () => g.alpha, v => g.alpha = v, endValue, duration, DOTween.Lerp);
 	}
 }

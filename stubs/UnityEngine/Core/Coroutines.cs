@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		bool Over => wait switch
 		{
-			WaitForSeconds _ => Time.t >= until - 1e-6,
+			WaitForSeconds _ => Time.seconds >= until - 1e-6,
 			Coroutine c => c.done,
 			AsyncOperation a => a.isDone,
 			_ => true,
@@ -62,7 +62,7 @@ namespace UnityEngine
 				if (wait is IEnumerator n) stack.Push(n);
 				else
 				{
-					if (wait is WaitForSeconds w) until = Time.t + w.seconds;
+					if (wait is WaitForSeconds w) until = Time.seconds + w.seconds;
 					if (wait == null || wait is WaitForSeconds || !Over) return;
 				}
 			}

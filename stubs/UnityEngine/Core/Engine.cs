@@ -129,7 +129,7 @@ namespace UnityEngine
 		}
 
 		internal static IEnumerable<GameObject> Roots(SceneData d, bool all = false)
-			=> objects.Where(g => !g.gone && g.transform.parent == null && (all || g.sd == d));
+			=> objects.Where(g => !g.gone && g.transform.parent == null && (all || g.sceneData == d));
 
 		internal static IEnumerable<Object> Found(Type t) => comps.Where(c => !c.gone && t.IsInstanceOfType(c) && c.go.activeInHierarchy);
 

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal SceneData sd;
+		internal SceneData sceneData;
 		internal bool act = true;
 
 		public Transform transform { get; private set; }
@@ -18,9 +18,9 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public bool activeSelf => act;
 		public bool activeInHierarchy => act && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public Scene scene => new Scene(Sd);
-		internal SceneData Sd => transform.Root.gameObject.sd;
-		internal bool Live => !gone && activeInHierarchy && Sd?.building != true;
+		public Scene scene => new Scene(RootSceneData);
+		internal SceneData RootSceneData => transform.Root.gameObject.sceneData;
+		internal bool Live => !gone && activeInHierarchy && RootSceneData?.building != true;
 
 		public GameObject(string name) : this(null, name) { }
 
@@ -29,7 +29,7 @@ namespace UnityEngine
 			this.name = name;
 			Engine.objects.Add(this);
 			transform = (Transform)Add(typeof(Transform));
-			if (parent == null) sd = Engine.Target;
+			if (parent == null) sceneData = Engine.Target;
 			else transform.Attach(parent);
 		}
 

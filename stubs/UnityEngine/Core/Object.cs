@@ -34,7 +34,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var g = target is Component c ? c.gameObject : target as GameObject;
-			if (g && g.transform.parent == null) g.sd = Engine.ddol;
+			if (g && g.transform.parent == null) g.sceneData = Engine.ddol;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
@@ -53,7 +53,7 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 			foreach (var p in map)
 				foreach (var f in Fields(p.Key.GetType()))
-					f.SetValue(p.Value, Val(f.GetValue(p.Key), f.FieldType, map, 0));
+					f.SetValue(p.Value, CopyValue(f.GetValue(p.Key), f.FieldType, map, 0));
 			var t = root.transform;
 			if (parent != null) t.SetParent(parent, false);
 			else
@@ -86,21 +86,21 @@ namespace UnityEngine
 			var l = new List<FieldInfo>();
 			for (var b = t; b != null && b != typeof(Object) && b != typeof(object) && b != typeof(ValueType); b = b.BaseType)
 				l.InsertRange(0, b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Ok(f.FieldType, true)));
+					.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && IsSerializable(f.FieldType, true)));
 			return fields[t] = l.ToArray();
 		}
 
 		static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
-		static bool Ok(Type t, bool top)
+		static bool IsSerializable(Type t, bool top)
 		{
-			if (t.IsArray) return top && t.GetArrayRank() == 1 && Ok(t.GetElementType(), false);
-			if (IsList(t)) return top && Ok(t.GetGenericArguments()[0], false);
+			if (t.IsArray) return top && t.GetArrayRank() == 1 && IsSerializable(t.GetElementType(), false);
+			if (IsList(t)) return top && IsSerializable(t.GetGenericArguments()[0], false);
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType && t.Namespace == "UnityEngine"
 				|| t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true;
 		}
 
-		static object Val(object v, Type t, Dictionary<Object, Object> map, int depth)
+		static object CopyValue(object v, Type t, Dictionary<Object, Object> map, int depth)
 		{
 			if (typeof(Object).IsAssignableFrom(t)) return v is Object o && map.TryGetValue(o, out var m) ? m : v;
 			if (t.IsPrimitive || t.IsEnum) return v;
@@ -110,19 +110,19 @@ namespace UnityEngine
 				var e = t.GetElementType();
 				var a = (Array)v ?? Array.CreateInstance(e, 0);
 				var n = Array.CreateInstance(e, a.Length);
-				for (int i = 0; i < a.Length; i++) n.SetValue(Val(a.GetValue(i), e, map, depth), i);
+				for (int i = 0; i < a.Length; i++) n.SetValue(CopyValue(a.GetValue(i), e, map, depth), i);
 				return n;
 			}
 			if (IsList(t))
 			{
 				var e = t.GetGenericArguments()[0];
 				var n = (IList)Activator.CreateInstance(t);
-				if (v != null) foreach (var x in (IList)v) n.Add(Val(x, e, map, depth));
+				if (v != null) foreach (var x in (IList)v) n.Add(CopyValue(x, e, map, depth));
 				return n;
 			}
 			if (t.IsValueType && t.Namespace == "UnityEngine" || depth > 7) return v;
 			var c = Activator.CreateInstance(v?.GetType() ?? t, true);
-			if (v != null) foreach (var f in Fields(c.GetType())) f.SetValue(c, Val(f.GetValue(v), f.FieldType, map, depth + 1));
+			if (v != null) foreach (var f in Fields(c.GetType())) f.SetValue(c, CopyValue(f.GetValue(v), f.FieldType, map, depth + 1));
 			return c;
 		}
 	}

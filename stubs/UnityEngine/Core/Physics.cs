@@ -33,7 +33,7 @@ namespace UnityEngine
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
 				{
-					float h = C(b.size, i) / 2, oi = C(o, i), di = C(d, i);
+					float h = Axis(b.size, i) / 2, oi = Axis(o, i), di = Axis(d, i);
 					if (MathF.Abs(di) < 1e-9f) miss = oi < -h || oi > h;
 					else
 					{
@@ -50,6 +50,6 @@ namespace UnityEngine
 			return hitInfo.collider != null;
 		}
 
-		static float C(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
+		static float Axis(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 	}
 }

@@ -3,13 +3,13 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double t, ut;
+		internal static double seconds, unscaledSeconds;
 
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float time => (float)t;
-		public static float unscaledTime => (float)ut;
-		public static float realtimeSinceStartup => (float)ut;
+		public static float time => (float)seconds;
+		public static float unscaledTime => (float)unscaledSeconds;
+		public static float realtimeSinceStartup => (float)unscaledSeconds;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1;
 
@@ -18,13 +18,13 @@ namespace UnityEngine
 			frameCount++;
 			unscaledDeltaTime = 1f / 60;
 			deltaTime = unscaledDeltaTime * timeScale;
-			t += deltaTime;
-			ut += unscaledDeltaTime;
+			seconds += deltaTime;
+			unscaledSeconds += unscaledDeltaTime;
 		}
 
 		internal static void Reset()
 		{
-			t = ut = 0;
+			seconds = unscaledSeconds = 0;
 			deltaTime = unscaledDeltaTime = 0;
 			frameCount = 0;
 			timeScale = 1;

@@ -7,9 +7,9 @@ namespace UnityEngine
 {
 	public class Transform : Component, IEnumerable
 	{
-		[SerializeField] Vector3 lp;
-		[SerializeField] Quaternion lr = Quaternion.identity;
-		[SerializeField] Vector3 ls = Vector3.one;
+		[SerializeField] Vector3 m_LocalPosition;
+		[SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
+		[SerializeField] Vector3 m_LocalScale = Vector3.one;
 		Transform par;
 		internal List<Transform> kids = new List<Transform>();
 
@@ -17,36 +17,36 @@ namespace UnityEngine
 		public Transform parent => par;
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
-		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Quaternion localRotation { get => lr; set => lr = value; }
-		public Vector3 localScale { get => ls; set => ls = value; }
-		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
+		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
+		public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
+		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 		public Vector3 eulerAngles => rotation.eulerAngles;
 
 		public Vector3 position
 		{
-			get => par == null ? lp : par.ToWorld(lp);
-			set => lp = par == null ? value : par.ToLocal(value);
+			get => par == null ? m_LocalPosition : par.ToWorld(m_LocalPosition);
+			set => m_LocalPosition = par == null ? value : par.ToLocal(value);
 		}
 
 		public Quaternion rotation
 		{
-			get => par == null ? lr : par.rotation * lr;
-			set => lr = par == null ? value : Quaternion.Inverse(par.rotation) * value;
+			get => par == null ? m_LocalRotation : par.rotation * m_LocalRotation;
+			set => m_LocalRotation = par == null ? value : Quaternion.Inverse(par.rotation) * value;
 		}
 
-		Vector3 LossyScale => par == null ? ls : Vector3.Scale(par.LossyScale, ls);
+		Vector3 LossyScale => par == null ? m_LocalScale : Vector3.Scale(par.LossyScale, m_LocalScale);
 
 		Vector3 ToWorld(Vector3 p)
 		{
-			var v = lp + lr * Vector3.Scale(ls, p);
+			var v = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
 			return par == null ? v : par.ToWorld(v);
 		}
 
 		internal Vector3 ToLocal(Vector3 p)
 		{
-			var v = Quaternion.Inverse(lr) * ((par == null ? p : par.ToLocal(p)) - lp);
-			return new Vector3(v.x / ls.x, v.y / ls.y, v.z / ls.z);
+			var v = Quaternion.Inverse(m_LocalRotation) * ((par == null ? p : par.ToLocal(p)) - m_LocalPosition);
+			return new Vector3(v.x / m_LocalScale.x, v.y / m_LocalScale.y, v.z / m_LocalScale.z);
 		}
 
 		public Transform Find(string n)
@@ -66,14 +66,14 @@ namespace UnityEngine
 			var wr = rotation;
 			if (par != null)
 			{
-				var sd = Root.gameObject.sd;
+				var sceneData = Root.gameObject.sceneData;
 				par.kids.Remove(this);
 				par = null;
-				go.sd = sd;
+				go.sceneData = sceneData;
 			}
 			if (p != null)
 			{
-				go.sd = null;
+				go.sceneData = null;
 				Attach(p);
 			}
 			if (worldPositionStays)
@@ -81,7 +81,7 @@ namespace UnityEngine
 				position = wp;
 				rotation = wr;
 				var s = par == null ? Vector3.one : par.LossyScale;
-				ls = new Vector3(ws.x / s.x, ws.y / s.y, ws.z / s.z);
+				m_LocalScale = new Vector3(ws.x / s.x, ws.y / s.y, ws.z / s.z);
 			}
 			Engine.Changed(go, was);
 		}
@@ -97,9 +97,9 @@ namespace UnityEngine
 		// A RectTransform taking this Transform's place in the hierarchy.
 		internal void Take(Transform t)
 		{
-			lp = t.lp;
-			lr = t.lr;
-			ls = t.ls;
+			m_LocalPosition = t.m_LocalPosition;
+			m_LocalRotation = t.m_LocalRotation;
+			m_LocalScale = t.m_LocalScale;
 			par = t.par;
 			kids = t.kids;
 			if (par != null) par.kids[par.kids.IndexOf(t)] = this;
