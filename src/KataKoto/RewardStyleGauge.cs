@@ -35,7 +35,7 @@ namespace TelvaBex.KataKoto
         private GameObject unlockDialog;
 
         private static readonly string StyleSettingSceneName = "StyleSetting";
-        private static readonly float GaugeAnimSpeed = 0.4f;
+        private static readonly float GaugeAnimDuration = 0.4f;
         private static readonly float GaugeAnimDelay = 0.2f;
 
         private List<RewardStyleContents> contentsList = new List<RewardStyleContents>();
@@ -65,7 +65,7 @@ namespace TelvaBex.KataKoto
             //変化後の位置
             var current = Mathf.InverseLerp(startStar, endStar, currentStar);
 
-            DOTween.To(() => gauge.fillAmount, (amount) => gauge.fillAmount=amount, current, GaugeAnimSpeed)
+            DOTween.To(() => gauge.fillAmount, (amount) => gauge.fillAmount=amount, current, GaugeAnimDuration)
                 .SetDelay(GaugeAnimDelay)
                 .OnComplete(() =>
                 {

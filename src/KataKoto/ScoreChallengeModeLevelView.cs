@@ -38,12 +38,12 @@ namespace TelvaBex.KataKoto
                 StageLevelData data = array[i];
                 int level = data.level;
 
-                var instant = Instantiate(prefab, contetnsParent);
+                var instance = Instantiate(prefab, contetnsParent);
 
-                var contentsPrefabHolder = instant.GetComponent<ContentsPrefabHolder>();
+                var contentsPrefabHolder = instance.GetComponent<ContentsPrefabHolder>();
                 var contents = contentsPrefabHolder.CreateContents();
-                var button = instant.GetComponentInChildren<Button>();
-                var txt = instant.GetComponentInChildren<Text>();
+                var button = instance.GetComponentInChildren<Button>();
+                var txt = instance.GetComponentInChildren<Text>();
                 txt.text = string.Format(LevelFormat, level);
 
                 //レベルボタン

@@ -62,11 +62,11 @@ namespace TelvaBex.KataKoto
             this.dialogElement = element;
     
             // The element must be a StyleDialogElement; any other type makes this cast throw.
-            StyleDialogElement e = (StyleDialogElement)element;
+            StyleDialogElement styleElement = (StyleDialogElement)element;
 
-            this.icon.texture = e.textureData.texture;
-            this.header.text = e.header;
-            this.contents.text = e.contents;
+            this.icon.texture = styleElement.textureData.texture;
+            this.header.text = styleElement.header;
+            this.contents.text = styleElement.contents;
 
             // ダイアログにはめ込む
     

@@ -30,7 +30,7 @@ namespace TelvaBex.KataKoto
             string mode = level.ToString();
             var stageData = StageDataHolder.Instance.GetStageData(level);
             int time = stageData.time;
-            int stage = stageData.stageCount;
+            int stageCount = stageData.stageCount;
             bool isUnlocked = ScoreDataHolder.Instance.IsUnlocked(level);
             // Stays false for a locked difficulty, so no completion header shows before it is
             // unlocked.
@@ -57,7 +57,7 @@ namespace TelvaBex.KataKoto
             // ボタンの初期化
             button.SetModeText(mode);
             button.SetTime(time);
-            button.SetStageCount(stage);
+            button.SetStageCount(stageCount);
             button.SetIsCompleted(isCompleted);
             button.SetLockedText(unlockConditionText);
             // Locked difficulties hide their evaluation, so flags that were never set are not
